@@ -101,7 +101,7 @@ namespace Agilent.SA.WLAN
 
             // Setup Guard HTS Button
             m_GuardIntervalHTSButton.BranchContext = SoftPanelInfo.ReturnToPrevious;
-            m_GuardIntervalHTSButton.ButtonData = WLANGuardInterval.HTS;
+            m_GuardIntervalHTSButton.ButtonData = WLANGuardInterval.FromSignal;
             m_GuardIntervalHTSButton.ButtonStyle = ImmediateActionStyle.Normal;
             m_GuardIntervalHTSButton.HelpContext = m_helpId[0];
             m_GuardIntervalHTSButton.KeyState = SoftKeyStates.Normal;
@@ -201,7 +201,7 @@ namespace Agilent.SA.WLAN
 
 		private void OnHTSClick(object sender, EventArgs e)
 		{
-			this.m_KeySelected.Value = WLANGuardInterval.HTS;
+			this.m_KeySelected.Value = WLANGuardInterval.FromSignal;
 		}
 
 		protected override void ConnectEvents()
@@ -238,7 +238,7 @@ namespace Agilent.SA.WLAN
                 case WLANGuardInterval.R1B16:
                     this.m_GuardInterval1_16Button.KeyState = SoftKeyStates.On;
                     break;
-				case WLANGuardInterval.HTS:
+				case WLANGuardInterval.FromSignal:
 					this.m_GuardIntervalHTSButton.KeyState = SoftKeyStates.On;
 					break;
 				case WLANGuardInterval.Other:

@@ -122,7 +122,7 @@ namespace Agilent.SA.WLAN
 			m_1024QAMButton.Name = "QAM1024";
 			
 			m_HTSButton.BranchContext = SoftPanelInfo.ReturnToPrevious;
-			m_HTSButton.ButtonData = Agilent.SA.Types.WLAN11agnModFormat.HTS;
+			m_HTSButton.ButtonData = Agilent.SA.Types.WLAN11agnModFormat.FromSignal;
 			m_HTSButton.ButtonStyle = ImmediateActionStyle.Normal;
 			m_HTSButton.HelpContext = m_helpId;
 			m_HTSButton.KeyState = SoftKeyStates.Enabled;

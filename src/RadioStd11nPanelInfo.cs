@@ -33,8 +33,6 @@ namespace Agilent.SA.WLAN
             m_80211n20MButton.LabelText1 = "802.11n";
             m_80211n20MButton.LabelText2 = "20 MHz";
             m_80211n20MButton.Name = "m_80211n20MButton";
-            // The 20 MHz key maps to Std80211nDup20, and that value is what the main panel's
-            // license check tests to show the 802.11n key.
             m_80211n20MButton.ButtonData = Agilent.SA.Types.WLANRadioStandard.Std80211nDup20;
 
             // Only five help ids are passed here, with no measure entry as the ax panels have, and

@@ -124,19 +124,18 @@ namespace Agilent.SA.WLAN
             // The cast requires the license property to be an ILicenseState<WLANType>; any other
             // type throws InvalidCastException.
             var state = (ILicenseState<WLANType>)info.Property;
-            if (state.IsLicensed(WLANType.Std80211abg))
+            if (state.IsLicensed(WLANType.E80211abg))
                 m_80211abgButton.Visible = true;
-            // The 802.11n key depends only on the Dup20 license, even though its submenu also
-            // offers 40 MHz.
-            if (state.IsLicensed(WLANType.Std80211nDup20))
+            // The 802.11n licence covers both bandwidths of its submenu.
+            if (state.IsLicensed(WLANType.E80211n))
                 m_80211nButton.Visible = true;
-            if (state.IsLicensed(WLANType.Std80211ac))
+            if (state.IsLicensed(WLANType.E80211ac))
                 m_80211acButton.Visible = true;
-            if (state.IsLicensed(WLANType.Std80211ax))
+            if (state.IsLicensed(WLANType.E80211ax))
                 m_80211axButton.Visible = true;
-            if (state.IsLicensed(WLANType.Std80211ah))
+            if (state.IsLicensed(WLANType.E80211ah))
                 m_80211ahButton.Visible = true;
-            if (state.IsLicensed(WLANType.Std80211af))
+            if (state.IsLicensed(WLANType.D80211af))
                 m_80211afButton.Visible = true;
         }
     }

@@ -147,19 +147,19 @@ namespace Agilent.SA.WLAN
             // then af, then ax. SetRadioStdState repeats this order after every preset.
             if ((bool)this.m_platformDBItems["WLAN11abgLicense"])
             {
-                this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.E80211;
+                this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.MODE_80211ag;
             }
             else if ((bool)this.m_platformDBItems["WLAN11ahLicense"])
             {
-                this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.E80211ah01MHz;
+                this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.WLAN80211ah1M;
             }
             else if ((bool)this.m_platformDBItems["WLAN11afLicense"])
             {
-                this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.D80211af20M;
+                this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.WLAN80211af6M;
             }
             else if ((bool)this.m_platformDBItems["WLAN11axLicense"])
             {
-                this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.E80211ax20M;
+                this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.Std80211ax20M;
             }
 
             // The CG family branch builds a smaller set of measurements, some depending on license
@@ -466,7 +466,7 @@ namespace Agilent.SA.WLAN
             }
             else
             {
-                m_dataSource.Value = DataSourceSoapp.Guard;
+                m_dataSource.Value = DataSourceSoapp.Inputs;
                 m_dataSource.Enabled = false;
             }
             // Automatic radio standard detection works only in EVM, EVMM and FLAT. With any other
@@ -503,7 +503,7 @@ namespace Agilent.SA.WLAN
 
             this.m_dataSource = new EnumParameter<DataSourceSoapp>(true, null);
             this.m_dataSource.Key = "DataSource";
-            this.m_dataSource.DefaultValue = DataSourceSoapp.Guard;
+            this.m_dataSource.DefaultValue = DataSourceSoapp.Inputs;
             this.m_dataSource.Value = this.m_dataSource.DefaultValue;
             this.m_dataSource.SaveRecallType = SaveRecallTypes.SaveRecallAlways;
 
@@ -519,7 +519,7 @@ namespace Agilent.SA.WLAN
             // The validity flag is not saved, because the capture buffer is not saved either.
             this.m_isCaptureBufferValid.SaveRecallType = SaveRecallTypes.NoSaveRecall;
 
-            this.m_currentMeasToCaptureBuffer = new ImmediateAction();
+            this.m_currentMeasToCaptureBuffer = new ImmediateAction(new DoCurrentMeasToCaptureBufferDelegate(this.DoCurrentMeasToCaptureBuffer));
             // Both FEED:DATA:STORe and FEED:SOURce:STORe run the same store action.
             this.DataDictionary.Add("Current Meas To Capture Buffer", m_currentMeasToCaptureBuffer);
             this._scpiExtender.SetImmediateActionCommand(m_currentMeasToCaptureBuffer, "[:SENSe]:FEED:DATA:STORe");
@@ -950,20 +950,20 @@ namespace Agilent.SA.WLAN
             IIQCaptureMeasurement iqCaptureMeasurement = this.CurrentMeasurement as IIQCaptureMeasurement;
             // The data source can only be chosen for IQ capture measurements that are not using an
             // 80+80 standard.
-            if (iqCaptureMeasurement != null && (WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value != WLANRadioStandard.E80211ac80x80M && (WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value != WLANRadioStandard.E80211ax80x80M)
+            if (iqCaptureMeasurement != null && (WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value != WLANRadioStandard.WLAN80211acTwo80M && (WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value != WLANRadioStandard.Std80211axTwo80M)
             {
                 m_dataSource.Enabled = true;
             }
             else
             {
-                // The value is forced back to Guard before the control is disabled, so an earlier
+                // The value is forced back to Inputs before the control is disabled, so an earlier
                 // selection cannot stay in effect while it is locked.
-                m_dataSource.Value = DataSourceSoapp.Guard;
+                m_dataSource.Value = DataSourceSoapp.Inputs;
                 m_dataSource.Enabled = false;
             }
             // With 80+80, the raw-capture serializer is removed from EVM. Otherwise it is added
             // back when missing, so switching standards back and forth keeps at most one.
-            if ((WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.E80211ac80x80M || (WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.E80211ax80x80M)
+            if ((WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.WLAN80211acTwo80M || (WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.Std80211axTwo80M)
             {
                 if (this.m_wlanEvmMeasurement.DataSerializers.Contains(DataContainerType.WlanMeasRawCapture))
                 {
@@ -982,16 +982,16 @@ namespace Agilent.SA.WLAN
             {
                 // With an a/b/g license the generic 802.11 standard is always the default,
                 // whatever default was set before.
-                if ((WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.DefaultValue != WLANRadioStandard.E80211)
+                if ((WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.DefaultValue != WLANRadioStandard.MODE_80211ag)
                 {
-                    this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.E80211;
+                    this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.MODE_80211ag;
                 }
 
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211a).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211b).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211g).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211j).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211ag).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211p5).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211bg).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_DSSS_OFDM).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211jp10).Enabled = true;
             }
             else
             {
@@ -999,166 +999,166 @@ namespace Agilent.SA.WLAN
                 // ax, in the same order as Initialize.
                 if ((bool)this.m_platformDBItems["WLAN11ahLicense"])
                 {
-                    this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah01MHz).Enabled = true;
-                    this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.E80211ah01MHz;
+                    this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah1M).Enabled = true;
+                    this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.WLAN80211ah1M;
                 }
                 else if ((bool)this.m_platformDBItems["WLAN11afLicense"])
                 {
-                    this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.D80211af20M).Enabled = true;
-                    this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.D80211af20M;
+                    this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211af6M).Enabled = true;
+                    this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.WLAN80211af6M;
                 }
                 else if ((bool)this.m_platformDBItems["WLAN11axLicense"])
                 {
-                    this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax20M).Enabled = true;
-                    this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.E80211ax20M;
+                    this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax20M).Enabled = true;
+                    this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.Std80211ax20M;
                 }
 
                 // The a/b/g entries stay selectable in the menu but report "feature not licensed"
                 // when chosen.
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211a).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211b).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211g).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211j).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211ag).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211p5).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211bg).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_DSSS_OFDM).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211jp10).Enabled = false;
 
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211a).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211b).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211g).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211j).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211ag).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211p5).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211bg).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_DSSS_OFDM).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.MODE_80211jp10).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
             }
 
             if ((bool)this.m_platformDBItems["WLAN11nLicense"])
             {
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211n20M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211n40M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211nDup20).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211nDup40).Enabled = true;
             }
             else
             {
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211n20M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211n40M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211nDup20).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211nDup40).Enabled = false;
 
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211n20M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211n40M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211nDup20).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211nDup40).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
             }
 
             if ((bool)this.m_platformDBItems["WLAN11acLicense"])
             {
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac20M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac40M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac80M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac80x80M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac160M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac20M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac40M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac80M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211acTwo80M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac160M).Enabled = true;
             }
             else
             {
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac20M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac40M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac80M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac80x80M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac160M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac20M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac40M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac80M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211acTwo80M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac160M).Enabled = false;
 
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac20M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac40M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac80x80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ac160M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac20M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac40M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211acTwo80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ac160M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
             }
 
             if ((bool)this.m_platformDBItems["WLAN11axLicense"])
             {
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax20M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax40M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80x80M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax160M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax20M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax40M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax80M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211axTwo80M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax160M).Enabled = true;
             }
             else
             {
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax20M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax40M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80x80M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax160M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax20M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax40M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax80M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211axTwo80M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax160M).Enabled = false;
 
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax20M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax40M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80x80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax160M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax20M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax40M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211axTwo80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax160M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
             }
 
             if ((bool)this.m_platformDBItems["WLAN11ahLicense"])
             {
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah01MHz).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah02MHz).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah04MHz).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah08MHz).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah16MHz).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah1M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah2M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah4M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah8M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah16M).Enabled = true;
             }
             else
             {
-                // Without ah, an af license makes 20 MHz af the default again. The result is the
+                // Without ah, an af license makes 6 MHz af the default again. The result is the
                 // same as the choice made above.
                 if ((bool)this.m_platformDBItems["WLAN11afLicense"])
                 {
-                    this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.D80211af20M).Enabled = true;
-                    this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.D80211af20M;
+                    this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211af6M).Enabled = true;
+                    this.WlanModeSetupStateFactory.RadioStandard.DefaultValue = WLANRadioStandard.WLAN80211af6M;
                 }
 
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah01MHz).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah02MHz).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah04MHz).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah08MHz).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah16MHz).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah1M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah2M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah4M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah8M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah16M).Enabled = false;
 
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah01MHz).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah02MHz).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah04MHz).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah08MHz).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ah16MHz).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah1M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah2M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah4M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah8M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211ah16M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
             }
 
             if ((bool)this.m_platformDBItems["WLAN11afLicense"])
             {
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.D80211af20M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.D80211af40M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.D80211af80M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211af6M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211af7M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211af8M).Enabled = true;
             }
             else
             {
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.D80211af20M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.D80211af40M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.D80211af80M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211af6M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211af7M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211af8M).Enabled = false;
 
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.D80211af20M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.D80211af40M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.D80211af80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211af6M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211af7M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.WLAN80211af8M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
             }
 
             // This repeats the ax block above with the same flag, so the final enable states do
             // not change.
             if ((bool)this.m_platformDBItems["WLAN11axLicense"])
             {
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax20M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax40M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80x80M).Enabled = true;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax160M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax20M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax40M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax80M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211axTwo80M).Enabled = true;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax160M).Enabled = true;
             }
             else
             {
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax20M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax40M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80x80M).Enabled = false;
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax160M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax20M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax40M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax80M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211axTwo80M).Enabled = false;
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax160M).Enabled = false;
 
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax20M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax40M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax80x80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
-                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.E80211ax160M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax20M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax40M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211axTwo80M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
+                this.WlanModeSetupStateFactory.RadioStandard.GetEnumMemberInfo(WLANRadioStandard.Std80211ax160M).DisabledErrorMessage = ApplicationResourceHelper.GetMessage(CommonResources.FeatureNotLicensed);
             }
         }
 
@@ -1196,11 +1196,11 @@ namespace Agilent.SA.WLAN
             if (MeasName == "PSTatistic" || MeasName == "PVTime" || MeasName == "FLATness" || MeasName == "WAVeform" ||
             MeasName == "OBWidth" || MeasName == "SPURious" || MeasName == "MONitor" || MeasName == "WLSequence")
             {
-                if ((WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.E80211ac80x80M)
+                if ((WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.WLAN80211acTwo80M)
                 {
                     messageService.PostErrorMsg(ScpiStatusNumber.SettingsConflict, "Meas invalid with 802.11ac 80+80M radio std");
                 }
-                else if ((WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.E80211ax80x80M)
+                else if ((WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.Std80211axTwo80M)
                 {
                     messageService.PostErrorMsg(ScpiStatusNumber.SettingsConflict, "Meas invalid with 802.11ax 80+80M radio std");
                 }
@@ -1208,8 +1208,8 @@ namespace Agilent.SA.WLAN
 
             if (this.CurrentMeasurement.Name == "SEM")
             {
-                if ((WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.E80211ac80x80M ||
-                     (WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.E80211ax80x80M)
+                if ((WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.WLAN80211acTwo80M ||
+                     (WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.Value == WLANRadioStandard.Std80211axTwo80M)
                 {
                     IFrequencyParameter CF1 = this.DataDictionary.SafeGet("CarrierFreqSegment1") as IFrequencyParameter;
                     IFrequencyParameter CF2 = this.DataDictionary.SafeGet("CarrierFreqSegment2") as IFrequencyParameter;
@@ -1243,7 +1243,7 @@ namespace Agilent.SA.WLAN
                     this.PostNoResultError();
                 }
 
-                if (radioStandard == WLANRadioStandard.E80211ac80x80M || radioStandard == WLANRadioStandard.E80211ax80x80M)
+                if (radioStandard == WLANRadioStandard.WLAN80211acTwo80M || radioStandard == WLANRadioStandard.Std80211axTwo80M)
                 {
                     // 80+80 needs both segments captured, so a single input port cannot give a
                     // result.
@@ -1272,19 +1272,19 @@ namespace Agilent.SA.WLAN
             double requiredInfoBw = 0;
             switch (radioStd)
             {
-                case WLANRadioStandard.E80211n40M:
-                case WLANRadioStandard.E80211ac40M:
-                case WLANRadioStandard.E80211ax40M:
+                case WLANRadioStandard.Std80211nDup40:
+                case WLANRadioStandard.WLAN80211ac40M:
+                case WLANRadioStandard.Std80211ax40M:
                     requiredInfoBw = WLANConstants.FREQ_40MHz;
                     break;
-                case WLANRadioStandard.E80211ac80M:
-                case WLANRadioStandard.E80211ac80x80M:
-                case WLANRadioStandard.E80211ax80M:
-                case WLANRadioStandard.E80211ax80x80M:
+                case WLANRadioStandard.WLAN80211ac80M:
+                case WLANRadioStandard.WLAN80211acTwo80M:
+                case WLANRadioStandard.Std80211ax80M:
+                case WLANRadioStandard.Std80211axTwo80M:
                     requiredInfoBw = WLANConstants.FREQ_80MHz;
                     break;
-                case WLANRadioStandard.E80211ac160M:
-                case WLANRadioStandard.E80211ax160M:
+                case WLANRadioStandard.WLAN80211ac160M:
+                case WLANRadioStandard.Std80211ax160M:
                     requiredInfoBw = WLANConstants.FREQ_160MHz;
                     break;
                 default:
@@ -1300,7 +1300,7 @@ namespace Agilent.SA.WLAN
         {
             IEnumParameter radioStd = this.WlanModeSetupStateFactory.RadioStandard;
             string MeasName = this.CurrentMeasurement.ScpiName.Trim();
-            if ((WLANRadioStandard)radioStd.Value == WLANRadioStandard.E80211ac80x80M || (WLANRadioStandard)radioStd.Value == WLANRadioStandard.E80211ax80x80M)
+            if ((WLANRadioStandard)radioStd.Value == WLANRadioStandard.WLAN80211acTwo80M || (WLANRadioStandard)radioStd.Value == WLANRadioStandard.Std80211axTwo80M)
             {
                 if (MeasName == "EVM" || MeasName == "SEMask" || MeasName == "CHPower")
                 {

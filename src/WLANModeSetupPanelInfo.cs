@@ -77,7 +77,7 @@ namespace Agilent.SA.WLAN
             m_globalSettings.BranchContext = new SoftPanelActivationInfo(typeof(GlobalSettingsSoftPanelInfo), new object[] { true, _wlanAppDisp });
             m_globalSettings.HelpContext = 3554;               
 
-            if(WLANMeasUtilities.CheckWLANLicense(WLANType.WLAN_11ax))
+            if(WLANMeasUtilities.CheckWLANLicense(WLANType.E80211ax))
             {
                 this.Add(m_RadioStandardsDetectAutoBtn); // Rotary Radio Standard Detection
                 this.Add(m_RadioStdButton);

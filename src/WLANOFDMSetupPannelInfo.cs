@@ -104,28 +104,28 @@ namespace Agilent.SA.WLAN
             bool gulUsesStandardName;
             
             // Legacy OFDM standards turn off evm, standard naming and n20.
-            if (m_radio == WLANRadioStandard.Standard80211a ||
-                m_radio == WLANRadioStandard.Standard80211g_OFDM ||
-                m_radio == WLANRadioStandard.Standard80211p ||
-                m_radio == WLANRadioStandard.Standard80211y)
+            if (m_radio == WLANRadioStandard.MODE_80211ag ||
+                m_radio == WLANRadioStandard.MODE_DSSS_OFDM ||
+                m_radio == WLANRadioStandard.MODE_80211p5 ||
+                m_radio == WLANRadioStandard.MODE_80211jp10)
             {
                 // Chained assignment sets all three variables to the same value.
                 evm = 
                     gulUsesStandardName =
                     n20 = false;
             }
-            else if (m_radio == WLANRadioStandard.Standard80211n5GHz ||
-                        m_radio == WLANRadioStandard.Standard80211n2pt4GHz )
+            else if (m_radio == WLANRadioStandard.Std80211nDup20 ||
+                        m_radio == WLANRadioStandard.Std80211nDup40 )
             {
                 // 802.11n keeps evm and n20 but does not use the standard name.
                 gulUsesStandardName = false;
                 evm = n20 = true;
             }
-            else if (m_radio == WLANRadioStandard.Standard80211ax ||
-                      m_radio == WLANRadioStandard.Standard80211be ||
-                      m_radio == WLANRadioStandard.StandardUHR ||
-                      m_radio == WLANRadioStandard.Standard80211azR2 ||
-                      m_radio == WLANRadioStandard.StandardHighEfficiency)
+            else if (m_radio == WLANRadioStandard.Std80211ax20M ||
+                      m_radio == WLANRadioStandard.Std80211ax40M ||
+                      m_radio == WLANRadioStandard.Std80211ax80M ||
+                      m_radio == WLANRadioStandard.Std80211axTwo80M ||
+                      m_radio == WLANRadioStandard.Std80211ax160M)
             {
                 // HE-family standards enable every option and also get the HE-LTF Size key.
                 evm = 
@@ -135,29 +135,28 @@ namespace Agilent.SA.WLAN
                     n1x = true;
                 enableLtfSize = true;
             }
-            else if (m_radio == WLANRadioStandard.Standard80211yOFDM2p16 ||
-                      m_radio == WLANRadioStandard.Standard80211yOFDM4p32 ||
-                      m_radio == WLANRadioStandard.Standard80211yOFDM8p64)
+            else if (m_radio == WLANRadioStandard.WLAN80211af6M ||
+                      m_radio == WLANRadioStandard.WLAN80211af7M ||
+                      m_radio == WLANRadioStandard.WLAN80211af8M)
             {
                 evm = 
                     gulUsesStandardName =
                     n20 = true;
-                // These 802.11y variants turn off dynamic information for the mod format panel.
+                // The 802.11af standards turn off dynamic information for the mod format panel.
                 useDynamicInformation = false;
             }
             else
             {
-                // Any other standard, such as 802.11ac, uses the same flags as the 802.11y
-                // variants but keeps dynamic information.
+                // Any other standard, 802.11ac or 802.11ah, uses the same flags as the 802.11af
+                // standards but keeps dynamic information.
                 evm = 
                     gulUsesStandardName =
                     n20 = true;
             }
-            // On Factory-family instruments, these standards turn off dynamic information when
+            // On Factory-family instruments, the 802.11ac, af and ah standards turn off dynamic information when
             // neither the 80 MHz nor the 160 MHz bandwidth license is installed.
-            if (m_radio == WLANRadioStandard.Standard80211ac || m_radio == WLANRadioStandard.Standard80211aj
-                || m_radio == WLANRadioStandard.Standard80211af || m_radio == WLANRadioStandard.Standard80211ad 
-                || m_radio == WLANRadioStandard.Standard80211ah)
+            if (m_suffix.StartsWith("AC") || m_suffix.StartsWith("AF")
+                || m_suffix.StartsWith("AH"))
             {
                 bool isFactory = LicenseUtil.InstrumentProductFamily == Keysight.SA.InstConfInterfaces.ProductFamilyEnum.Factory;
                 if (isFactory && !WLANMeasUtilities.CheckWLANLicense(WLANType.Bandwidth80M)

@@ -1,0 +1,126 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Agilent.SA.Application;
+using Agilent.SA.AppCommon;
+using Agilent.SA.InstInterfaces;
+using Keysight.Ccl.Api;
+using Keysight.NativeMemory.Arrays;
+
+namespace Agilent.SA.WLAN
+{
+    /// <summary>
+    /// The capture buffer file: "key=value" lines of the IQ data table, then one sample a line.
+    /// </summary>
+    internal static class CaptureBufferFile
+    {
+        public static void Write(string fileName, SingleArray buffer, Hashtable table)
+        {
+            List<string> lines = new List<string>();
+            if (table != null)
+            {
+                foreach (DictionaryEntry entry in table)
+                {
+                    lines.Add(entry.Key + "=" + Convert.ToString(entry.Value, CultureInfo.InvariantCulture));
+                }
+            }
+            lines.AddRange(buffer.ToArray().Select(v => v.ToString("R", CultureInfo.InvariantCulture)));
+            File.WriteAllLines(fileName, lines.ToArray());
+        }
+
+        public static SingleArray Read(string fileName, Hashtable table)
+        {
+            List<float> samples = new List<float>();
+            foreach (string line in File.ReadAllLines(fileName))
+            {
+                int equals = line.IndexOf('=');
+                if (equals > 0)
+                {
+                    table[line.Substring(0, equals)] = line.Substring(equals + 1);
+                }
+                else if (line.Trim().Length > 0)
+                {
+                    samples.Add(float.Parse(line, CultureInfo.InvariantCulture));
+                }
+            }
+            return new SingleArray(samples.ToArray());
+        }
+    }
+
+    /// <summary>Exports the mode's capture buffer to the file that the user names.</summary>
+    public class WlanExportPanel : SoftPanel, ISaveRecallFilePanel
+    {
+        private readonly IApplication m_application;
+        private IImmediateActionSoftKeyInfo m_captureBufferButton;
+
+        public WlanExportPanel(IDataDictionary dic, IApplication application)
+            : base(dic)
+        {
+            m_application = application;
+            m_captureBufferButton = SoftKeyInfoFactory.CreateInstance(m_captureBufferButton);
+            m_captureBufferButton.LabelText1 = "Capture Buffer";
+            m_captureBufferButton.Name = "Capture Buffer";
+            m_captureBufferButton.Click += (sender, e) => Export(FileName);
+            Add(m_captureBufferButton);
+            Name = "WlanExportPanel";
+            Title = "Export Data";
+        }
+
+        public string FileName { get; set; }
+
+        public void Export(string fileName)
+        {
+            WLANApplication application = (WLANApplication)m_application;
+            if (application.CaptureBuffer == null || string.IsNullOrEmpty(fileName))
+            {
+                InstrumentServiceProvider.GetService<IMessageService>().PostErrorMsg(ScpiStatusNumber.SettingsConflict, "Capture buffer is empty");
+                return;
+            }
+            CaptureBufferFile.Write(fileName, application.CaptureBuffer, application.IQDataTable);
+        }
+    }
+
+    /// <summary>Imports a file that the export panel wrote back into the capture buffer.</summary>
+    public class WlanImportPanel : SoftPanel, ISaveRecallFilePanel
+    {
+        private readonly IApplication m_application;
+        private IImmediateActionSoftKeyInfo m_captureBufferButton;
+
+        public WlanImportPanel(IDataDictionary dic, IApplication application)
+            : base(dic)
+        {
+            m_application = application;
+            m_captureBufferButton = SoftKeyInfoFactory.CreateInstance(m_captureBufferButton);
+            m_captureBufferButton.LabelText1 = "Capture Buffer";
+            m_captureBufferButton.Name = "Capture Buffer";
+            m_captureBufferButton.Click += (sender, e) => Import(FileName);
+            Add(m_captureBufferButton);
+            Name = "WlanImportPanel";
+            Title = "Import Data";
+        }
+
+        public string FileName { get; set; }
+
+        public void Import(string fileName)
+        {
+            if (string.IsNullOrEmpty(fileName) || !File.Exists(fileName))
+            {
+                InstrumentServiceProvider.GetService<IMessageService>().PostErrorMsg(ScpiStatusNumber.FileNameNotFound, fileName);
+                return;
+            }
+            WLANApplication application = (WLANApplication)m_application;
+            Hashtable table = new Hashtable();
+            SingleArray buffer = CaptureBufferFile.Read(fileName, table);
+            if (application.CaptureBuffer != null)
+            {
+                application.CaptureBuffer.Dispose();
+            }
+            application.CaptureBuffer = buffer;
+            application.IQDataTable = table;
+            application.UpdateStatusForCaptureBuffer();
+        }
+    }
+}
