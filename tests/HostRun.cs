@@ -56,3 +56,38 @@ namespace WLAN.Tests
         }
     }
 }
+
+namespace WLAN.Tests
+{
+    using System.Collections.Generic;
+    using Agilent.SA.Application;
+    using Agilent.UX.Application.Interfaces;
+    using Agilent.UX.Support.Interfaces;
+    using Keysight.SA.Data;
+
+    internal static class Menus
+    {
+        public static ISoftMenu Current { get { return PanelBase.CurrentMenu; } }
+
+        /// <summary>The labels of the visible keys of the menu on show.</summary>
+        public static string[] Labels()
+        {
+            return Current.SoftKeys.Where(k => k.Visible).Select(k => (k.LabelText1 + " " + k.LabelText2).Trim()).ToArray();
+        }
+
+        public static ISoftKeyInfo Key(string label)
+        {
+            return PanelBase.FindKey(Current, label);
+        }
+
+        public static T Get<T>(this InstrumentHost host, string key)
+        {
+            return host.Application.DataDictionary.SafeGet<T>(key);
+        }
+
+        public static object Value(this InstrumentHost host, string key)
+        {
+            return host.Get<IParameter>(key).ObjectValue;
+        }
+    }
+}
