@@ -1,3 +1,4 @@
+using System;
 using Agilent.SA.Application;
 using Agilent.SA.AppCommon;
 
@@ -7,51 +8,16 @@ namespace Agilent.SA.WLAN
     {
         /// <summary>
         /// One fanout key per radio standard family; each opens its family's menu and reads as
-        /// selected while the standard is one of that menu's.
+        /// selected while the standard is one of that menu's. Each key has its menu's help id.
         /// </summary>
         private void InitializePanel()
         {
-            m_80211abgButton = SoftKeyInfoFactory.CreateInstance(m_80211abgButton);
-            m_80211abgButton.HelpContext = 45527;
-            m_80211abgButton.LabelText1 = "802.11a/b/g/j/p";
-            m_80211abgButton.Name = "m_80211abgButton";
-            m_80211abgButton.ButtonStyle = BranchStyle.Normal;
-            m_80211abgButton.BranchContext = new SoftPanelActivationInfo(typeof(RadioStd11abgPanelInfo));
-
-            m_80211nButton = SoftKeyInfoFactory.CreateInstance(m_80211nButton);
-            m_80211nButton.HelpContext = (int)HelpId802_11n.Help_802_11n;
-            m_80211nButton.LabelText1 = "802.11n";
-            m_80211nButton.Name = "m_80211nButton";
-            m_80211nButton.ButtonStyle = BranchStyle.Normal;
-            m_80211nButton.BranchContext = new SoftPanelActivationInfo(typeof(RadioStd11nPanelInfo));
-
-            m_80211acButton = SoftKeyInfoFactory.CreateInstance(m_80211acButton);
-            m_80211acButton.HelpContext = 0xb1d9;
-            m_80211acButton.LabelText1 = "802.11ac";
-            m_80211acButton.Name = "m_80211acButton";
-            m_80211acButton.ButtonStyle = BranchStyle.Normal;
-            m_80211acButton.BranchContext = new SoftPanelActivationInfo(typeof(RadioStd11acPanelInfo));
-
-            m_80211axButton = SoftKeyInfoFactory.CreateInstance(m_80211axButton);
-            m_80211axButton.HelpContext = (int)HelpId802_11ax.Help_802_11ax;
-            m_80211axButton.LabelText1 = "802.11ax";
-            m_80211axButton.Name = "m_80211axButton";
-            m_80211axButton.ButtonStyle = BranchStyle.Normal;
-            m_80211axButton.BranchContext = new SoftPanelActivationInfo(typeof(RadioStd11axPanelInfo));
-
-            m_80211ahButton = SoftKeyInfoFactory.CreateInstance(m_80211ahButton);
-            m_80211ahButton.HelpContext = 0xb213;
-            m_80211ahButton.LabelText1 = "802.11ah";
-            m_80211ahButton.Name = "m_80211ahButton";
-            m_80211ahButton.ButtonStyle = BranchStyle.Normal;
-            m_80211ahButton.BranchContext = new SoftPanelActivationInfo(typeof(RadioStd11ahPanelInfo));
-
-            m_80211afButton = SoftKeyInfoFactory.CreateInstance(m_80211afButton);
-            m_80211afButton.HelpContext = 0xb22d;
-            m_80211afButton.LabelText1 = "802.11af";
-            m_80211afButton.Name = "m_80211afButton";
-            m_80211afButton.ButtonStyle = BranchStyle.Normal;
-            m_80211afButton.BranchContext = new SoftPanelActivationInfo(typeof(RadioStd11afPanelInfo));
+            m_80211abgButton = CreateFamilyKey("802.11a/b/g/j/p", "m_80211abgButton", 45527, typeof(RadioStd11abgPanelInfo));
+            m_80211nButton = CreateFamilyKey("802.11n", "m_80211nButton", (int)HelpId802_11n.Help_802_11n, typeof(RadioStd11nPanelInfo));
+            m_80211acButton = CreateFamilyKey("802.11ac", "m_80211acButton", 0xb1d9, typeof(RadioStd11acPanelInfo));
+            m_80211axButton = CreateFamilyKey("802.11ax", "m_80211axButton", (int)HelpId802_11ax.Help_802_11ax, typeof(RadioStd11axPanelInfo));
+            m_80211ahButton = CreateFamilyKey("802.11ah", "m_80211ahButton", 0xb213, typeof(RadioStd11ahPanelInfo));
+            m_80211afButton = CreateFamilyKey("802.11af", "m_80211afButton", 0xb22d, typeof(RadioStd11afPanelInfo));
 
             Add(m_80211abgButton);
             Add(m_80211nButton);
@@ -64,6 +30,18 @@ namespace Agilent.SA.WLAN
             HelpContext = 45502;
             Title = "Radio Std";
             Name = Title;
+        }
+
+        private static IOneOfNFanoutSoftKeyInfo CreateFamilyKey(string label, string name, int helpContext, Type familyMenu)
+        {
+            IOneOfNFanoutSoftKeyInfo key = null;
+            key = SoftKeyInfoFactory.CreateInstance(key);
+            key.HelpContext = helpContext;
+            key.LabelText1 = label;
+            key.Name = name;
+            key.ButtonStyle = BranchStyle.Normal;
+            key.BranchContext = new SoftPanelActivationInfo(familyMenu);
+            return key;
         }
     }
 }

@@ -50,77 +50,76 @@ namespace Agilent.SA.WLAN
         }
     }
 
-    /// <summary>Exports the mode's capture buffer to the file that the user names.</summary>
-    public class WlanExportPanel : SoftPanel, ISaveRecallFilePanel
+    /// <summary>
+    /// A save/recall panel whose Capture Buffer key runs on the file that the user names.
+    /// </summary>
+    public abstract class WlanCaptureBufferPanel : SoftPanel, ISaveRecallFilePanel
     {
-        private readonly IApplication m_application;
         private IImmediateActionSoftKeyInfo m_captureBufferButton;
 
-        public WlanExportPanel(IDataDictionary dic, IApplication application)
+        protected WlanCaptureBufferPanel(IDataDictionary dic, IApplication application, string name, string title)
             : base(dic)
         {
-            m_application = application;
+            Application = (WLANApplication)application;
             m_captureBufferButton = SoftKeyInfoFactory.CreateInstance(m_captureBufferButton);
             m_captureBufferButton.LabelText1 = "Capture Buffer";
             m_captureBufferButton.Name = "Capture Buffer";
-            m_captureBufferButton.Click += (sender, e) => Export(FileName);
+            m_captureBufferButton.Click += (sender, e) => Run(FileName);
             Add(m_captureBufferButton);
-            Name = "WlanExportPanel";
-            Title = "Export Data";
+            Name = name;
+            Title = title;
         }
 
         public string FileName { get; set; }
 
-        public void Export(string fileName)
+        protected WLANApplication Application { get; private set; }
+
+        protected abstract void Run(string fileName);
+    }
+
+    /// <summary>Exports the mode's capture buffer to the file that the user names.</summary>
+    public class WlanExportPanel : WlanCaptureBufferPanel
+    {
+        public WlanExportPanel(IDataDictionary dic, IApplication application)
+            : base(dic, application, "WlanExportPanel", "Export Data")
         {
-            WLANApplication application = (WLANApplication)m_application;
-            if (application.CaptureBuffer == null || string.IsNullOrEmpty(fileName))
+        }
+
+        protected override void Run(string fileName)
+        {
+            if (Application.CaptureBuffer == null || string.IsNullOrEmpty(fileName))
             {
                 InstrumentServiceProvider.GetService<IMessageService>().PostErrorMsg(ScpiStatusNumber.SettingsConflict, "Capture buffer is empty");
                 return;
             }
-            CaptureBufferFile.Write(fileName, application.CaptureBuffer, application.IQDataTable);
+            CaptureBufferFile.Write(fileName, Application.CaptureBuffer, Application.IQDataTable);
         }
     }
 
     /// <summary>Imports a file that the export panel wrote back into the capture buffer.</summary>
-    public class WlanImportPanel : SoftPanel, ISaveRecallFilePanel
+    public class WlanImportPanel : WlanCaptureBufferPanel
     {
-        private readonly IApplication m_application;
-        private IImmediateActionSoftKeyInfo m_captureBufferButton;
-
         public WlanImportPanel(IDataDictionary dic, IApplication application)
-            : base(dic)
+            : base(dic, application, "WlanImportPanel", "Import Data")
         {
-            m_application = application;
-            m_captureBufferButton = SoftKeyInfoFactory.CreateInstance(m_captureBufferButton);
-            m_captureBufferButton.LabelText1 = "Capture Buffer";
-            m_captureBufferButton.Name = "Capture Buffer";
-            m_captureBufferButton.Click += (sender, e) => Import(FileName);
-            Add(m_captureBufferButton);
-            Name = "WlanImportPanel";
-            Title = "Import Data";
         }
 
-        public string FileName { get; set; }
-
-        public void Import(string fileName)
+        protected override void Run(string fileName)
         {
             if (string.IsNullOrEmpty(fileName) || !File.Exists(fileName))
             {
                 InstrumentServiceProvider.GetService<IMessageService>().PostErrorMsg(ScpiStatusNumber.FileNameNotFound, fileName);
                 return;
             }
-            WLANApplication application = (WLANApplication)m_application;
             Hashtable table = new Hashtable();
             SingleArray buffer = CaptureBufferFile.Read(fileName, table);
-            if (application.CaptureBuffer != null)
+            if (Application.CaptureBuffer != null)
             {
-                application.CaptureBuffer.Dispose();
+                Application.CaptureBuffer.Dispose();
             }
-            application.CaptureBuffer = buffer;
-            application.IQDataTable = table;
-            application.UpdateStatusForCaptureBuffer();
+            Application.CaptureBuffer = buffer;
+            Application.IQDataTable = table;
+            Application.UpdateStatusForCaptureBuffer();
         }
     }
 }

@@ -27,6 +27,15 @@ namespace Agilent.SA.Measurements.WLANMeasApp
         protected WlanMeasurement(string name, string scpiName, IApplication application, MeasConfig config, TriggerSource trigger)
             : base(name, scpiName, application, config, trigger) { }
 
+        /// <summary>The assembly of the measurement core, for the measurements that load from it.</summary>
+        public Assembly MeasCoreAssembly { get; private set; }
+
+        public void ConstructRelationWithMac(string measFactoryFile, Assembly measCoreAssembly)
+        {
+            ConstructRelationWithMac(measFactoryFile);
+            MeasCoreAssembly = measCoreAssembly;
+        }
+
         /// <summary>A burst-width state, SCPI [:SENSe]:&lt;meas&gt;:BWCC.</summary>
         public void CreateBWCCScpi(ScpiTree tree)
         {
@@ -223,11 +232,19 @@ namespace Agilent.SA.Measurements.SpectralFlatness
 namespace Agilent.SA.Measurements.WlanEvm
 {
     using Agilent.SA.Measurements.WLANMeasApp;
+    using System.Collections.Generic;
+    using Agilent.SA.Measurements.ModFormat;
     using Agilent.SA.Serialize;
 
     public class WlanEvmMeasurement : WlanIqMeasurement
     {
-        private static readonly string[] s_lists = { "Vector-RU Size", "Vector-RU State", "Vector-MCS Per each user in each RU" };
+        /// <summary>The RU lists of the 11ax configuration and their element types.</summary>
+        private static readonly KeyValuePair<string, Type>[] s_lists =
+        {
+            new KeyValuePair<string, Type>("Vector-RU Size", typeof(WlanRuSize)),
+            new KeyValuePair<string, Type>("Vector-RU State", typeof(bool)),
+            new KeyValuePair<string, Type>("Vector-MCS Per each user in each RU", typeof(Mcs)),
+        };
 
         public WlanEvmMeasurement(string name, string scpiName, IApplication application, MeasConfig config)
             : base(name, scpiName, application, config, TriggerSource.RFBurst)
@@ -252,11 +269,11 @@ namespace Agilent.SA.Measurements.WlanEvm
         /// <summary>Writes the 11ax configuration: a line per RU list, "key=v1,v2,...".</summary>
         public void DoExportFile(string fileName)
         {
-            File.WriteAllLines(Resolve(fileName), s_lists.Select(key =>
+            File.WriteAllLines(Resolve(fileName), s_lists.Select(entry =>
             {
-                ListValue list = DataDictionary.SafeGet<IListParameter>(key).Value;
-                return key + "=" + string.Join(",", Enumerable.Range(0, list.Length).Select(i => ScpiFormat.Format(
-                    list[i] is Enum ? (object)Convert.ToInt32(list[i], CultureInfo.InvariantCulture) : list[i])).ToArray());
+                ListValue list = DataDictionary.SafeGet<IListParameter>(entry.Key).Value;
+                return entry.Key + "=" + string.Join(",", Enumerable.Range(0, list.Length).Select(i =>
+                    list[i] is bool ? ScpiFormat.Format(list[i]) : Convert.ToInt32(list[i], CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)).ToArray());
             }).ToArray());
         }
 
@@ -272,26 +289,17 @@ namespace Agilent.SA.Measurements.WlanEvm
             foreach (string line in File.ReadAllLines(path))
             {
                 int equals = line.IndexOf('=');
-                IListParameter list = equals < 0 ? null : DataDictionary.SafeGet<IListParameter>(line.Substring(0, equals));
-                if (list == null)
+                foreach (KeyValuePair<string, Type> entry in s_lists.Where(e => equals > 0 && e.Key == line.Substring(0, equals)))
                 {
-                    continue;
-                }
-                string[] items = line.Substring(equals + 1).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                Type type = list.DefaultValue.GetType() == typeof(ListValue) && list.Value.Length > 0 ? list.Value[0].GetType() : null;
-                Array values = list.Key.Contains("State")
-                    ? (Array)items.Select(ScpiFormat.ParseBool).ToArray()
-                    : items.Select(i => int.Parse(i, CultureInfo.InvariantCulture)).ToArray();
-                if (type != null && type.IsEnum)
-                {
-                    Array typed = Array.CreateInstance(type, values.Length);
-                    for (int i = 0; i < values.Length; i++)
+                    string[] items = line.Substring(equals + 1).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    Array values = Array.CreateInstance(entry.Value, items.Length);
+                    for (int i = 0; i < items.Length; i++)
                     {
-                        typed.SetValue(Enum.ToObject(type, values.GetValue(i)), i);
+                        values.SetValue(entry.Value == typeof(bool) ? (object)ScpiFormat.ParseBool(items[i])
+                            : Enum.ToObject(entry.Value, int.Parse(items[i], CultureInfo.InvariantCulture)), i);
                     }
-                    values = typed;
+                    DataDictionary.SafeGet<IListParameter>(entry.Key).Value = new ListValue(values);
                 }
-                list.Value = new ListValue(values);
             }
         }
     }
@@ -329,14 +337,6 @@ namespace Agilent.SA.Measurements.WLANFlexibleCaptureMeasurement
     {
         public FlexibleCaptureMeasurement(string name, IApplication application, MeasConfig config)
             : base(name, "WLSequence", application, config, TriggerSource.RFBurst) { }
-
-        public Assembly MeasCoreAssembly { get; private set; }
-
-        public void ConstructRelationWithMac(string measFactoryFile, Assembly measCoreAssembly)
-        {
-            ConstructRelationWithMac(measFactoryFile);
-            MeasCoreAssembly = measCoreAssembly;
-        }
 
         /// <summary>Follows the mode's radio standard, as the sequence analysis needs it.</summary>
         public void InitialRadioStandardInterface()
@@ -392,14 +392,6 @@ namespace Agilent.SA.Measurements.WlanIbspMeasurement
     public class IbspMeasurement : WlanMeasurement
     {
         public IbspMeasurement(string name, IApplication application, MeasConfig config) : base(name, "ACLR", application, config, TriggerSource.Immediate) { }
-
-        public Assembly MeasCoreAssembly { get; private set; }
-
-        public void ConstructRelationWithMac(string measFactoryFile, Assembly measCoreAssembly)
-        {
-            ConstructRelationWithMac(measFactoryFile);
-            MeasCoreAssembly = measCoreAssembly;
-        }
     }
 
     public class IbspMeasViewContainer : WlanViewContainer

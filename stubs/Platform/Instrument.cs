@@ -7,6 +7,8 @@ using System.Reflection;
 using Agilent.SA.Types;
 using Agilent.SA.InstInterfaces;
 using Keysight.SA.InstConfInterfaces;
+using Agilent.SA.LicenseHandlerInterfaces;
+using Agilent.SA.LogicalLicenseInterfaces;
 
 namespace Agilent.SA.Utils
 {
@@ -40,13 +42,12 @@ namespace Agilent.SA.Utils
         public static bool AmpcorSupported { get; set; }
         public static bool MPAdapterAmpcorSupported { get; set; }
         public static bool DiskAccessAllowed { get; set; }
-        public static bool SeqAnMimoLicensed { get; set; }
         public static UiType Presentation { get; set; }
         public static string PersonalFolder { get; set; }
 
         public static void Reset()
         {
-            ProductFamily = ProductFamilyEnum.MXA_Signal_Analyzer;
+            ProductFamily = ProductFamilyEnum.GeneralPurpose;
             IsStandalone = true;
             SyncPXIeSupported = false;
             PreselScpiAvailable = true;
@@ -62,7 +63,6 @@ namespace Agilent.SA.Utils
             AmpcorSupported = true;
             MPAdapterAmpcorSupported = false;
             DiskAccessAllowed = true;
-            SeqAnMimoLicensed = false;
             Presentation = UiType.Desktop;
             PersonalFolder = Path.Combine(Path.GetTempPath(), "sa-personal");
         }
@@ -84,9 +84,12 @@ namespace Agilent.SA.Utils
 
         public static bool IsDiskAccessAllowed { get { return StandInInstrument.DiskAccessAllowed; } }
 
+        /// <summary>Whether the licence store holds a valid licence of that name.</summary>
         public static bool IsFeatureLicensed(string feature)
         {
-            return feature == "LicenseSeqAnSwitchMimoMeas" && StandInInstrument.SeqAnMimoLicensed;
+            ILicenseHandler handler = LicenseHandlerHelper.GetLicenseHandler();
+            ILogicalLicenseInfo info = handler == null ? null : handler.GetLicenseInfo(feature);
+            return info != null && info.State;
         }
     }
 

@@ -62,8 +62,8 @@ namespace Agilent.UX.Application.Interfaces
         IList<ISoftKeyInfo> SoftKeys { get; }
         IList<int> PageBreaks { get; }
         IList<OneOfNInfoList> OneOfNInfoListCollection { get; }
-        void Show();
-        void Hide();
+        void Activate();
+        void Deactivate();
     }
 }
 
@@ -283,7 +283,7 @@ namespace Agilent.SA.Application
 
         protected virtual void DisconnectEvents() { }
 
-        public void Show()
+        public void Activate()
         {
             ConnectEvents();
             if (ActiveContext != null)
@@ -292,7 +292,7 @@ namespace Agilent.SA.Application
             }
         }
 
-        public void Hide()
+        public void Deactivate()
         {
             DisconnectEvents();
         }
@@ -331,12 +331,12 @@ namespace Agilent.SA.Application
 
         protected virtual void DisconnectEvents() { }
 
-        public void Show()
+        public void Activate()
         {
             ConnectEvents();
         }
 
-        public void Hide()
+        public void Deactivate()
         {
             DisconnectEvents();
         }
@@ -394,10 +394,10 @@ namespace Agilent.SA.Application
             }
             if (CurrentMenu != null)
             {
-                CurrentMenu.Hide();
+                CurrentMenu.Deactivate();
             }
             s_stack.Add(menu);
-            menu.Show();
+            menu.Activate();
         }
 
         public static ISoftMenu Create(Type type, object[] args, IDataDictionary data)
@@ -412,9 +412,9 @@ namespace Agilent.SA.Application
         {
             if (s_stack.Count > 1)
             {
-                CurrentMenu.Hide();
+                CurrentMenu.Deactivate();
                 s_stack.RemoveAt(s_stack.Count - 1);
-                CurrentMenu.Show();
+                CurrentMenu.Activate();
             }
         }
 

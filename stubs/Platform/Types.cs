@@ -209,8 +209,8 @@ namespace Keysight.SA.InstConfInterfaces
 
     public enum ProductFamilyEnum
     {
-        MXA_Signal_Analyzer,
-        EXA_Signal_Analyzer,
+        /// <summary>The stand-in's default: a family outside the CG market.</summary>
+        GeneralPurpose,
         [ProductFamily(XFamilyMarket.CG)] CXA_Signal_Analyzer,
         [ProductFamily(XFamilyMarket.CG)] PathWave_X_Series_WLAN,
         [ProductFamily(XFamilyMarket.CG)] PathWave_X_Series_WLAN_Analyzer,
