@@ -54,6 +54,10 @@ namespace WLAN.Tests
             Assert.NotNull(host.Application.CaptureBuffer);
             host.Run("hardkey Input/Output");
             Assert.Equal("Capture Buffer", Menus.Key("Data Source").SupplementalText);
+
+            host.Run(":CONF:CHP", "hardkey Input/Output", "key Data Source");
+            Assert.Contains("-221", host.Run("key Capture Buffer"));
+            Assert.True(Menus.Key("Inputs").Selected);
         }
 
         [Fact]

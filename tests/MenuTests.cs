@@ -46,6 +46,8 @@ namespace WLAN.Tests
             host.Run("return", "return");
             Assert.True(Menus.Key("802.11ah").Selected);
             Assert.False(Menus.Key("802.11a/b/g/j/p").Selected);
+            host.Licenses.Remove("WLAN");
+            Assert.Empty(Menus.Labels());
         }
 
         [Fact]

@@ -178,12 +178,21 @@ namespace Agilent.SA.Application
             return key.ButtonData != null && Equals(key.ButtonData, _parameter.Value);
         }
 
+        /// <summary>Sets the bound parameter to the key's value; a disabled parameter refuses with its message.</summary>
         public void Select(SoftKeyInfo key)
         {
-            if (_parameter != null && key.ButtonData != null && key.Kind != typeof(IOneOfNFanoutSoftKeyInfo))
+            if (_parameter == null || key.ButtonData == null || key.Kind == typeof(IOneOfNFanoutSoftKeyInfo))
             {
-                _parameter.Value = key.ButtonData;
+                return;
             }
+            if (!_parameter.Enabled)
+            {
+                ScpiFactoryObject item = _parameter as ScpiFactoryObject;
+                InstrumentServiceProvider.GetService<IMessageService>().PostErrorMsg(Keysight.Ccl.Api.ScpiStatusNumber.SettingsConflict,
+                    item == null ? null : item.DisabledErrorMessage);
+                return;
+            }
+            _parameter.Value = key.ButtonData;
         }
     }
 
