@@ -55,6 +55,7 @@ namespace WlanHost
                 output.WriteLine("The WLAN mode is not licensed.");
                 return null;
             }
+            Messages.Posted += entry => output.WriteLine("ERROR: " + entry);
             Application = new WLANApplication();
             Application.Initialize(new ApplicationInfo("WLAN"), measName);
             Container.CurrentApplication = Application;
@@ -62,7 +63,6 @@ namespace WlanHost
             Application.Start();
             Application.Preset();
             Display = new WLANAppDisplay(new InstrumentStyle(), Application);
-            Messages.Posted += entry => output.WriteLine("ERROR: " + entry);
             output.WriteLine("Measurements: " + string.Join(", ", Application.Measurements.Select(m => m.Name).ToArray()));
             output.WriteLine("Current measurement: " + Application.CurrentMeasurement.Name);
             return Application;
