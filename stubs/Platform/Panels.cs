@@ -579,7 +579,7 @@ namespace Agilent.SA.Controls.SoftKeyControl
                 if (SelectedDataParameter != null)
                 {
                     IDoubleParameter number = SelectedDataParameter as IDoubleParameter;
-                    return number != null ? number.Value.ToString("G6", CultureInfo.InvariantCulture) + " " + number.Unit : Convert.ToString(SelectedDataParameter.ObjectValue, CultureInfo.InvariantCulture);
+                    return number != null ? (number.Value.ToString("G6", CultureInfo.InvariantCulture) + " " + number.Unit).Trim() : Convert.ToString(SelectedDataParameter.ObjectValue, CultureInfo.InvariantCulture);
                 }
                 if (SelectedBooleanParameter != null)
                 {
