@@ -179,12 +179,10 @@ namespace Agilent.SA.Measurements
     /// <summary>CALCulate:DATA:PEAK? answers the highest point of the current measurement's trace.</summary>
     public class CalcDataCompPeak
     {
-        private readonly int _points;
         private readonly ApplicationBase _application;
 
         public CalcDataCompPeak(int points, bool enabled, ApplicationBase application)
         {
-            _points = points;
             _application = application;
         }
 
@@ -193,7 +191,7 @@ namespace Agilent.SA.Measurements
             tree.GetOrCreateNode(":CALCulate:DATA:PEAK").Query = new ScpiQuery(t =>
             {
                 double[] trace = ((MeasurementBase)_application.CurrentMeasurement).LastTrace;
-                return trace == null ? "-999" : ScpiFormat.Format(trace.Take(_points * 2 + 1).Max());
+                return trace == null ? "-999" : ScpiFormat.Format(trace.Max());
             });
         }
     }

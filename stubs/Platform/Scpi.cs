@@ -219,11 +219,6 @@ namespace Keysight.Ccl.Api.UI.Scpi
             {
                 end--;
             }
-            // An exponent's letter belongs to the number, not to the suffix.
-            if (end > 0 && end < t.Length && (t[end] == 'e' || t[end] == 'E') && end + 1 == t.Length)
-            {
-                end = t.Length;
-            }
             double value;
             if (!double.TryParse(t.Substring(0, end).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
             {
