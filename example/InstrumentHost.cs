@@ -120,7 +120,7 @@ namespace WlanHost
             }
             else
             {
-                output.WriteLine("Hard keys: Mode Setup, Input/Output, Trigger, System, Recall.");
+                output.WriteLine("Hard keys: Mode Setup, Input/Output, Trigger, System, Save, Recall.");
             }
         }
 

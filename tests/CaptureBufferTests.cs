@@ -1,5 +1,4 @@
 using System.IO;
-using Agilent.SA.Application;
 using Agilent.SA.WLAN;
 using Keysight.NativeMemory.Arrays;
 using Keysight.SA.Data;
@@ -55,14 +54,12 @@ namespace WLAN.Tests
         public void ExportThenImportGivesBackTheSamplesAndAValidBuffer()
         {
             string file = Path.Combine(Path.GetTempPath(), "wlan-capture-test.txt");
+            File.Delete(file);
             InstrumentHost host = HostRun.Load("FLAT");
             host.Run(":FREQ:CENT 5.18 GHz", ":INIT", ":FEED:DATA:STOR");
             float[] stored = host.Application.CaptureBuffer.ToArray();
 
-            SoftPanel export = host.SaveRecall.GetPanel(SaveRecallPanelType.Export, "WLAN");
-            ((ISaveRecallFilePanel)export).FileName = file;
-            PanelBase.Open(new SoftPanelActivationInfo(export), null);
-            host.Run("key Capture Buffer");
+            host.Run("hardkey Save", "key Data", "file " + file, "key Capture Buffer");
             host.Application.ReleaseResources();
             host.Application.UpdateStatusForCaptureBuffer();
             Assert.False(host.Get<IBooleanParameter>("IsCaptureBufferValid").Value);

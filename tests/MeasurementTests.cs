@@ -50,6 +50,7 @@ namespace WLAN.Tests
             Assert.False(host.Get<IDoubleParameter>("ExtGainMsDb").Enabled);
             Assert.False(host.Get<IDoubleParameter>("ExtGainBtsLossDb").Enabled);
             Assert.Equal(ExtGain.Preamp, host.Value("ExternalGainValueSelection"));
+            Assert.Equal(ExtGain.Preamp, host.Value("ExtGainEnum"));
             Assert.True(host.Get<IBooleanParameter>("AmpcorApplyCorrections").Enabled);
             Assert.True(host.Get<IBooleanParameter>("MPAdapterAmpcorApplyCorrections").Enabled);
             Assert.True(host.Get<IBooleanParameterArray>("MPAdapterAmpcorState")[3].Enabled);

@@ -305,6 +305,9 @@ namespace Agilent.SA.Application
 
         internal ScpiExtender ScpiExtender { get { return _scpiExtender; } }
 
+        /// <summary>The host's Input/Output entries, which a mode preset leaves as they are.</summary>
+        private static readonly string[] s_inputOutputKeys = { "ExtGainEnum", "ExtGainPreampDb", "ExtGainMsDb", "ExtGainBtsDb", "ExtGainMsLossDb", "ExtGainBtsLossDb" };
+
         private void CreateBaseStates()
         {
             _data["AmpcorLLAllowed"] = Agilent.SA.Utils.StandInInstrument.AmpcorSupported;
@@ -327,7 +330,7 @@ namespace Agilent.SA.Application
             Add(new EnumParameter<MicrowavePathEnum>(true, "Microwave Path Control"));
             Add(new BooleanParameter("Microwave Path Control Auto", true));
             Add(new BooleanParameter("Microwave Preselector Bypass BWC", false));
-            foreach (string key in new[] { "ExtGainPreampDb", "ExtGainMsDb", "ExtGainBtsDb", "ExtGainMsLossDb", "ExtGainBtsLossDb" })
+            foreach (string key in s_inputOutputKeys.Where(k => k.EndsWith("Db")))
             {
                 Add(new DoubleParameter(key, 0, -100, 100, "dB"));
             }
@@ -421,7 +424,7 @@ namespace Agilent.SA.Application
             }
         }
 
-        /// <summary>Restores every default of the mode and its measurements.</summary>
+        /// <summary>Restores every default of the mode and its measurements but the host's Input/Output entries.</summary>
         public void Preset()
         {
             Raise(Presetting);
@@ -437,7 +440,7 @@ namespace Agilent.SA.Application
                 {
                     object item = data[key];
                     IParameter parameter = item as IParameter;
-                    if (parameter != null)
+                    if (parameter != null && !(data == _data && s_inputOutputKeys.Contains(key)))
                     {
                         parameter.Preset();
                     }

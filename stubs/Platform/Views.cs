@@ -1,6 +1,6 @@
 // Stand-in for the host platform's views (Windows Forms): the mode view holding one view
 // container per measurement, the containers with their results views and hard keys, the host's
-// own menus (mode setup base, IO, trigger, recall, global settings, system and remote
+// own menus (mode setup base, IO, trigger, save, recall, global settings, system and remote
 // configuration) and the remote configuration view.
 using System;
 using System.Collections.Generic;
@@ -20,7 +20,7 @@ using Keysight.SA.Data;
 namespace Agilent.SA.UiCore
 {
     /// <summary>The front-panel keys that reach a mode.</summary>
-    public enum HardKey { ModeSetup, InputOutput, Trigger, System, Recall }
+    public enum HardKey { ModeSetup, InputOutput, Trigger, System, Recall, Save }
 }
 
 namespace Agilent.SA.MeasPresentation
@@ -233,6 +233,9 @@ namespace Agilent.SA.Application
                 case HardKey.Recall:
                     PanelBase.Open(new SoftPanelActivationInfo((ISoftMenu)PanelBase.AppPanelProvider[typeof(RecallPanel)]), DataDictionary);
                     break;
+                case HardKey.Save:
+                    PanelBase.Open(new SoftPanelActivationInfo((ISoftMenu)PanelBase.AppPanelProvider[typeof(SavePanel)]), DataDictionary);
+                    break;
                 default:
                     ((MeasurementViewContainer)_active).PressHardKey(key);
                     break;
@@ -345,12 +348,34 @@ namespace Agilent.SA.Application
         }
     }
 
-    /// <summary>The host's recall menu.</summary>
-    public class RecallPanel : SoftPanel
+    /// <summary>The host's save and recall menus: the Data key opens the panel of their type that the current mode registered.</summary>
+    public abstract class SaveRecallMenu : SoftPanel
     {
-        private readonly IBranchSoftKeyInfo _dataButton;
+        private readonly SaveRecallPanelType _type;
 
-        public RecallPanel() : base(null)
+        protected SaveRecallMenu(SaveRecallPanelType type) : base(null)
+        {
+            _type = type;
+            DataButton = SoftKeyInfoFactory.CreateInstance((IBranchSoftKeyInfo)null);
+            DataButton.LabelText1 = "Data";
+            DataButton.SupplementalText = "(" + type + ")";
+        }
+
+        protected IBranchSoftKeyInfo DataButton { get; private set; }
+
+        protected override void ConnectEvents()
+        {
+            IApplication application = InstrumentServiceProvider.SafeGetService<IApplicationContainer>().CurrentApplication as IApplication;
+            SaveRecallService service = InstrumentServiceProvider.SafeGetService<ISaveRecallService>() as SaveRecallService;
+            SoftPanel panel = application == null || service == null ? null : service.GetPanel(_type, application.Name);
+            DataButton.BranchContext = panel == null ? null : new SoftPanelActivationInfo(panel);
+        }
+    }
+
+    /// <summary>The host's recall menu.</summary>
+    public class RecallPanel : SaveRecallMenu
+    {
+        public RecallPanel() : base(SaveRecallPanelType.Import)
         {
             Title = "Recall";
             Name = "RecallPanel";
@@ -359,24 +384,23 @@ namespace Agilent.SA.Application
             StateButton.SupplementalText = "(From File)";
             TraceUpdateButton = SoftKeyInfoFactory.CreateInstance((IBranchSoftKeyInfo)null);
             TraceUpdateButton.LabelText1 = "Trace Update";
-            _dataButton = SoftKeyInfoFactory.CreateInstance((IBranchSoftKeyInfo)null);
-            _dataButton.LabelText1 = "Data";
-            _dataButton.SupplementalText = "(Import)";
             Add(StateButton);
             Add(TraceUpdateButton);
-            Add(_dataButton);
+            Add(DataButton);
         }
 
         public IBranchSoftKeyInfo StateButton { get; private set; }
         public IBranchSoftKeyInfo TraceUpdateButton { get; private set; }
+    }
 
-        /// <summary>The Data key opens the import panel that the current mode registered.</summary>
-        protected override void ConnectEvents()
+    /// <summary>The host's save menu.</summary>
+    public class SavePanel : SaveRecallMenu
+    {
+        public SavePanel() : base(SaveRecallPanelType.Export)
         {
-            IApplication application = InstrumentServiceProvider.SafeGetService<IApplicationContainer>().CurrentApplication as IApplication;
-            SaveRecallService service = InstrumentServiceProvider.SafeGetService<ISaveRecallService>() as SaveRecallService;
-            SoftPanel import = application == null || service == null ? null : service.GetPanel(SaveRecallPanelType.Import, application.Name);
-            _dataButton.BranchContext = import == null ? null : new SoftPanelActivationInfo(import);
+            Title = "Save";
+            Name = "SavePanel";
+            Add(DataButton);
         }
     }
 
