@@ -980,7 +980,7 @@ namespace Agilent.SA.WLAN
         {
             if ((bool)this.m_platformDBItems["WLAN11abgLicense"])
             {
-                // With an a/b/g license the generic 802.11 standard is always the default,
+                // With an a/b/g license 802.11a/g OFDM 20 MHz is always the default,
                 // whatever default was set before.
                 if ((WLANRadioStandard)this.WlanModeSetupStateFactory.RadioStandard.DefaultValue != WLANRadioStandard.MODE_80211ag)
                 {
