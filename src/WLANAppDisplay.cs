@@ -286,6 +286,8 @@ namespace Agilent.SA.WLAN
         {
             if (disposing)
             {
+                PanelBase.PanelInfoCreated -= OnPanelCreated;
+                PanelBase.PanelInfoCreated -= PanelBase_PanelInfoCreated;
                 if (components != null)
                 {
                     components.Dispose();

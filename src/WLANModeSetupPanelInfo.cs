@@ -124,10 +124,9 @@ namespace Agilent.SA.WLAN
             {
                 // Auto detection of radio standard is only available for the EVM, EVM MIMO and Spectral Flatness measurements.
                 // Pop-up an error info.                
-                if ((CurrentMeasurement.Name != "EVM") && (CurrentMeasurement.Name != "EVMM") && (CurrentMeasurement.Name != "FLAT"))
+                // With no current measurement there is nothing to warn about yet.
+                if (CurrentMeasurement != null && (CurrentMeasurement.Name != "EVM") && (CurrentMeasurement.Name != "EVMM") && (CurrentMeasurement.Name != "FLAT"))
                 {
-                    // CurrentMeasurement can be null when no application is current, so the Name
-                    // checks above would throw in that case.
                     IMessageService msgService = InstrumentServiceProvider.GetService<IMessageService>();
                         msgService.PostErrorMsg(Keysight.Ccl.Api.ScpiStatusNumber.SettingsConflict, "Auto detection is not available for current measurement");   
                 }

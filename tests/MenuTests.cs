@@ -17,6 +17,9 @@ namespace WLAN.Tests
             Assert.Equal("802.11a/g/j/p", Menus.Key("Radio Std").Readback);
             Assert.Contains("Auto detection is not available for current measurement", host.Run("key Radio Std Detection"));
             Assert.True((bool)host.Value("WLANRadioStd Auto"));
+            host.Container.CurrentApplication = null;
+            Assert.Equal("", host.Run("key Radio Std Detection", "key Radio Std Detection"));
+            Assert.True((bool)host.Value("WLANRadioStd Auto"));
 
             host = HostRun.Load(licences: new[] { WLANType.E80211abg }, instrument: () =>
             {
