@@ -45,7 +45,7 @@ namespace Agilent.SA.WLAN
 
     public partial class WLANApplication : ApplicationBase, IIQCaptureApplication
     {
-        private static string FOLDER_NAME_FOR_MASK = Path.Combine(@"WLAN\data", "masks");
+        private static string FOLDER_NAME_FOR_MASK = Path.Combine(WlanPresetMaskDefaultFilePath, WlanPresetMaskDefaultFolderName);
         private Hashtable m_platformDBItems;
         private IDataDictionary m_data;
         private const double TriggerDelayMin = -0.15;
@@ -135,11 +135,10 @@ namespace Agilent.SA.WLAN
         {
             base.Initialize(appInfo, measName);
             AssemblySettings settings = new AssemblySettings();
-            string str = settings["macFactoryPort"];
-            string str2 = settings["macFactoryHost"];
-            string str3 = settings["macFactoryMode"];
-            string str4 = settings["ApplicationVersion"];
-            bool is_8_1_used = true;
+            string macFactoryPort = settings["macFactoryPort"];
+            string macFactoryHost = settings["macFactoryHost"];
+            string macFactoryMode = settings["macFactoryMode"];
+            string applicationVersion = settings["ApplicationVersion"];
 
             System.Reflection.Assembly measCoreAssembly = System.Reflection.Assembly.Load("MeasScience");
             this.GetPlatformInformation();
@@ -192,7 +191,7 @@ namespace Agilent.SA.WLAN
 
                 // The measurement factory file name is "WLAN." followed by the ApplicationVersion
                 // setting.
-                string measFactoryFile = "WLAN." + str4;
+                string measFactoryFile = "WLAN." + applicationVersion;
 
                 this.m_chpMeasurement.ConstructRelationWithMac(measFactoryFile);
                 this.m_chpMeasurement.SetupHandler(false, true, 0.0, false, OnOffAuto.Off);
@@ -261,7 +260,7 @@ namespace Agilent.SA.WLAN
                 IxSAConfiguration configService = InstrumentServiceProvider.GetService<IxSAConfiguration>();
                 int MimoDUTValue = m_platformDBItems.SafeGet<int>("True Mimo DUT Outputs");
                 // This static capability is set to true on every start-up of this branch.
-                WlanEvmMimo.SisoTwo80Capability = is_8_1_used;
+                WlanEvmMimo.SisoTwo80Capability = true;
                 if (!XsaConfigUtil.IsStandalone)
                 {
                     // MIMO EVM is not built when standalone. Otherwise it needs at least two true
@@ -271,7 +270,7 @@ namespace Agilent.SA.WLAN
                         this.m_evmMimoMeasurement = new WlanEvmMimo("EVMM", "EVMMimo", this, this.CreateIqMeasConfig());
                     }
                 }
-                string measFactoryFile = "WLAN." + str4;
+                string measFactoryFile = "WLAN." + applicationVersion;
 
                 this.m_chpMeasurement.ConstructRelationWithMac(measFactoryFile);
                 this.m_obwMeasurement.ConstructRelationWithMac(measFactoryFile);
@@ -329,8 +328,7 @@ namespace Agilent.SA.WLAN
 
             // The data dictionary is read through the IDataContainer interface, and the result is
             // kept in m_data.
-            IDataContainer container = this;
-            this.m_data = container.DataDictionary;
+            this.m_data = ((IDataContainer)this).DataDictionary;
             ///Add DataCollector for Calc Climits Fail
             DataCollector.Collect(this.m_calcClimitsFail, this, false, _scpiExtender);
 
@@ -355,7 +353,7 @@ namespace Agilent.SA.WLAN
 
             // This is true only when microwave path control is not supported. The preselector
             // stays in the path unless it can be bypassed.
-            this.m_data.SafeGet<IBooleanParameter>("Microwave Preselector Bypass BWC").DefaultValue = (pathControlSupported ? 0 : 1) != 0;
+            this.m_data.SafeGet<IBooleanParameter>("Microwave Preselector Bypass BWC").DefaultValue = !pathControlSupported;
 
             this.AddAmpCorrDepInfos();
         }
@@ -456,11 +454,11 @@ namespace Agilent.SA.WLAN
 
         private void MeasurementSwitched(object sender, EventArgs e)
         {
-            ((IParameter<bool>)this.m_calcClimitsFailResult).Value = true;
+            this.m_calcClimitsFailResult.Value = true;
             // Only measurements that implement IIQCaptureMeasurement can take data from a capture
             // buffer.
-            IIQCaptureMeasurement ham = this.CurrentMeasurement as IIQCaptureMeasurement;
-            if (ham != null)
+            IIQCaptureMeasurement iqCaptureMeasurement = this.CurrentMeasurement as IIQCaptureMeasurement;
+            if (iqCaptureMeasurement != null)
             {
                 m_dataSource.Enabled = true;
             }
@@ -492,8 +490,7 @@ namespace Agilent.SA.WLAN
 
             this.m_optAttenMinClip = new EnumParameter<PowRfRangeOptCommandType>(true, null);
             this.m_optAttenMinClip.DefaultValue = PowRfRangeOptCommandType.MinNoise;
-            ScpiFactoryObject thisScpiFactoryObject2 = (ScpiFactoryObject)this.m_optAttenMinClip;
-            thisScpiFactoryObject2.DisabledErrorMessage = "";
+            ((ScpiFactoryObject)this.m_optAttenMinClip).DisabledErrorMessage = "";
             ((EnumParameter<PowRfRangeOptCommandType>)this.m_optAttenMinClip).FormatProvider = null;
             this.m_optAttenMinClip.Key = "Optimize Mechanical Atten Range";
             this.m_optAttenMinClip.Value = this.m_optAttenMinClip.DefaultValue;
@@ -736,7 +733,7 @@ namespace Agilent.SA.WLAN
         {
             string QAM256 = "QAM256 is not a valid value";
             string QAM1024 = "QAM1024 is not a valid value";
-            string FromSig1 = "FromSig is not a valid value";
+            string FromSig = "FromSig is not a valid value";
 
             IEnumParameter ModFormatAGEnum = m_data.SafeGet<IEnumParameter>("ModFormatAG");
             IEnumParameter ModFormatGDOEnum = m_data.SafeGet<IEnumParameter>("ModFormatGDO");
@@ -760,28 +757,28 @@ namespace Agilent.SA.WLAN
             ModFormatAGEnum.GetEnumMemberInfo(WLAN11agnModFormat.QAM1024).Enabled = false;
             ModFormatAGEnum.GetEnumMemberInfo(WLAN11agnModFormat.QAM1024).DisabledErrorMessage = QAM1024;
             ModFormatAGEnum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).Enabled = false;
-            ModFormatAGEnum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).DisabledErrorMessage = FromSig1;
+            ModFormatAGEnum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).DisabledErrorMessage = FromSig;
 
             ModFormatGDOEnum.GetEnumMemberInfo(WLAN11agnModFormat.QAM256).Enabled = false;
             ModFormatGDOEnum.GetEnumMemberInfo(WLAN11agnModFormat.QAM256).DisabledErrorMessage = QAM256;
             ModFormatGDOEnum.GetEnumMemberInfo(WLAN11agnModFormat.QAM1024).Enabled = false;
             ModFormatGDOEnum.GetEnumMemberInfo(WLAN11agnModFormat.QAM1024).DisabledErrorMessage = QAM1024;
             ModFormatGDOEnum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).Enabled = false;
-            ModFormatGDOEnum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).DisabledErrorMessage = FromSig1;
+            ModFormatGDOEnum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).DisabledErrorMessage = FromSig;
 
             ModFormatJP10Enum.GetEnumMemberInfo(WLAN11agnModFormat.QAM256).Enabled = false;
             ModFormatJP10Enum.GetEnumMemberInfo(WLAN11agnModFormat.QAM256).DisabledErrorMessage = QAM256;
             ModFormatJP10Enum.GetEnumMemberInfo(WLAN11agnModFormat.QAM1024).Enabled = false;
             ModFormatJP10Enum.GetEnumMemberInfo(WLAN11agnModFormat.QAM1024).DisabledErrorMessage = QAM1024;
             ModFormatJP10Enum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).Enabled = false;
-            ModFormatJP10Enum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).DisabledErrorMessage = FromSig1;
+            ModFormatJP10Enum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).DisabledErrorMessage = FromSig;
 
             ModFormatP5Enum.GetEnumMemberInfo(WLAN11agnModFormat.QAM256).Enabled = false;
             ModFormatP5Enum.GetEnumMemberInfo(WLAN11agnModFormat.QAM256).DisabledErrorMessage = QAM256;
             ModFormatP5Enum.GetEnumMemberInfo(WLAN11agnModFormat.QAM1024).Enabled = false;
             ModFormatP5Enum.GetEnumMemberInfo(WLAN11agnModFormat.QAM1024).DisabledErrorMessage = QAM1024;
             ModFormatP5Enum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).Enabled = false;
-            ModFormatP5Enum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).DisabledErrorMessage = FromSig1;
+            ModFormatP5Enum.GetEnumMemberInfo(WLAN11agnModFormat.FromSignal).DisabledErrorMessage = FromSig;
 
             ModFormatN20Enum.GetEnumMemberInfo(WLAN11agnModFormat.QAM256).Enabled = false;
             ModFormatN20Enum.GetEnumMemberInfo(WLAN11agnModFormat.QAM256).DisabledErrorMessage = QAM256;
@@ -840,32 +837,32 @@ namespace Agilent.SA.WLAN
 
         private void SetGuardIntervalState()
         {
-            string FromSig2 = "FromSig is not a valid value";
+            string FromSig = "FromSig is not a valid value";
             string Auto = "Auto is not a valid value";
 
             IEnumParameter GuardIntervalAGEnum = m_data.SafeGet<IEnumParameter>("GuardIntervalAG");
             // Auto is disabled for every standard listed here. FromSignal is disabled only for the
             // legacy a/g, GDO, JP10 and P5 enums.
             GuardIntervalAGEnum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).Enabled = false;
-            GuardIntervalAGEnum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).DisabledErrorMessage = FromSig2;
+            GuardIntervalAGEnum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).DisabledErrorMessage = FromSig;
             GuardIntervalAGEnum.GetEnumMemberInfo(WLANGuardInterval.Auto).Enabled = false;
             GuardIntervalAGEnum.GetEnumMemberInfo(WLANGuardInterval.Auto).DisabledErrorMessage = Auto;
 
             IEnumParameter GuardIntervalGDOEnum = m_data.SafeGet<IEnumParameter>("GuardIntervalGDO");
             GuardIntervalGDOEnum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).Enabled = false;
-            GuardIntervalGDOEnum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).DisabledErrorMessage = FromSig2;
+            GuardIntervalGDOEnum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).DisabledErrorMessage = FromSig;
             GuardIntervalGDOEnum.GetEnumMemberInfo(WLANGuardInterval.Auto).Enabled = false;
             GuardIntervalGDOEnum.GetEnumMemberInfo(WLANGuardInterval.Auto).DisabledErrorMessage = Auto;
 
             IEnumParameter GuardIntervalJP10Enum = m_data.SafeGet<IEnumParameter>("GuardIntervalJP10");
             GuardIntervalJP10Enum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).Enabled = false;
-            GuardIntervalJP10Enum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).DisabledErrorMessage = FromSig2;
+            GuardIntervalJP10Enum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).DisabledErrorMessage = FromSig;
             GuardIntervalJP10Enum.GetEnumMemberInfo(WLANGuardInterval.Auto).Enabled = false;
             GuardIntervalJP10Enum.GetEnumMemberInfo(WLANGuardInterval.Auto).DisabledErrorMessage = Auto;
 
             IEnumParameter GuardIntervalP5Enum = m_data.SafeGet<IEnumParameter>("GuardIntervalP5");
             GuardIntervalP5Enum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).Enabled = false;
-            GuardIntervalP5Enum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).DisabledErrorMessage = FromSig2;
+            GuardIntervalP5Enum.GetEnumMemberInfo(WLANGuardInterval.FromSignal).DisabledErrorMessage = FromSig;
             GuardIntervalP5Enum.GetEnumMemberInfo(WLANGuardInterval.Auto).Enabled = false;
             GuardIntervalP5Enum.GetEnumMemberInfo(WLANGuardInterval.Auto).DisabledErrorMessage = Auto;
 
@@ -1434,20 +1431,20 @@ namespace Agilent.SA.WLAN
                 new Action<string>(this.m_wlanEvmMeasurement.DoImportFile),
                 null,
                 stringDE);
-            ScpiCommand para1 = new ScpiCommand(new ScpiParameter[] { stringPara }, commandAction);
+            ScpiCommand loadCommand = new ScpiCommand(new ScpiParameter[] { stringPara }, commandAction);
             // AXConfig is added under both LOAD and STORe. Both commands share one string element,
             // which EVM uses for import and for export.
             ScpiNode mmemLoad = this.ApplicationTree.FindNode("MMEMory:LOAD");
-            ScpiNode AXConfigNode = new ScpiNode("AXConfig", para1);
+            ScpiNode AXConfigNode = new ScpiNode("AXConfig", loadCommand);
             mmemLoad.AddChild(AXConfigNode);
 
             commandAction = new CommandUIAction(
             new Action<string>(this.m_wlanEvmMeasurement.DoExportFile),
                  null,
             stringDE);
-            ScpiCommand para2 = new ScpiCommand(new ScpiParameter[] { stringPara }, commandAction);
+            ScpiCommand storeCommand = new ScpiCommand(new ScpiParameter[] { stringPara }, commandAction);
             ScpiNode mmemStore = this.ApplicationTree.FindNode("MMEMory:STORe");
-            AXConfigNode = new ScpiNode("AXConfig", para2);
+            AXConfigNode = new ScpiNode("AXConfig", storeCommand);
             mmemStore.AddChild(AXConfigNode);
         }
 
@@ -1494,9 +1491,7 @@ namespace Agilent.SA.WLAN
             QueryUIAction queryActionSlope = new QueryUIAction(new QueryTriggerSlopeDelegate(GetTriggerSlope), null, enumSlope);
             EnumParameter paraSlope = new EnumParameter(enumSlope);
             ScpiCommand scpiCommandSlope = new ScpiCommand(new ScpiParameter[] { paraSlope }, cmdActionSlope);
-            QueryUIAction queryActionSlope1 = queryActionSlope;
-            ScpiParameter[] parameters = new ScpiParameter[] { paraSlope };
-            ScpiQuery scpiQuerySlope = new ScpiQuery(null, queryActionSlope1, parameters);
+            ScpiQuery scpiQuerySlope = new ScpiQuery(null, queryActionSlope, new ScpiParameter[] { paraSlope });
 
             nodeSlope.AddChild(new ScpiNode("SLOPe", scpiCommandSlope, scpiQuerySlope));
         }
@@ -1518,9 +1513,7 @@ namespace Agilent.SA.WLAN
             ScpiNumericParameter param = new ScpiNumericParameter(timeDE);
             param.DefaultEnabled = true;
             ScpiCommand scpiCommandTimeDE = new ScpiCommand(new ScpiParameter[] { param }, cmdActionTimeDE);
-            QueryUIAction queryActionTimeDE1 = queryActionTimeDE;
-            ScpiParameter[] parameters = new ScpiParameter[] { param };
-            ScpiQuery scpiQueryTimeDE = new ScpiQuery(null, queryActionTimeDE1, parameters);
+            ScpiQuery scpiQueryTimeDE = new ScpiQuery(null, queryActionTimeDE, new ScpiParameter[] { param });
 
             nodeDelay.AddChild(new ScpiNode("DELay", scpiCommandTimeDE, scpiQueryTimeDE));
         }
@@ -1536,9 +1529,7 @@ namespace Agilent.SA.WLAN
             QueryUIAction queryActionBoolDE = new QueryUIAction(new QueryTriggerDelayStateDelegate(GetTriggerDelayState), null, boolDE);
             BoolParameter param = new BoolParameter(boolDE);
             ScpiCommand scpiCommandBoolDE = new ScpiCommand(new ScpiParameter[] { param }, cmdActionBoolDE);
-            QueryUIAction queryActionBoolDE1 = queryActionBoolDE;
-            ScpiParameter[] parameters = new ScpiParameter[] { param };
-            ScpiQuery scpiQueryBoolDE = new ScpiQuery(null, queryActionBoolDE1, parameters);
+            ScpiQuery scpiQueryBoolDE = new ScpiQuery(null, queryActionBoolDE, new ScpiParameter[] { param });
 
             nodeDelayState.AddChild(new ScpiNode("STATe", scpiCommandBoolDE, scpiQueryBoolDE));
         }
@@ -1882,54 +1873,54 @@ namespace Agilent.SA.WLAN
                         if (base.DataDictionary.Contains("Video Trigger Delay"))
                         {
                             val =
-                            (double)base.DataDictionary.SafeGet<ITimeParameter>("Video Trigger Delay").Value;
+                            base.DataDictionary.SafeGet<ITimeParameter>("Video Trigger Delay").Value;
                         }
                         break;
                     case TriggerSource.Line:
                         if (base.DataDictionary.Contains("Line Trigger Delay"))
                         {
                             val =
-                            (double)base.DataDictionary.SafeGet<ITimeParameter>("Line Trigger Delay").Value;
+                            base.DataDictionary.SafeGet<ITimeParameter>("Line Trigger Delay").Value;
                         }
                         break;
                     case TriggerSource.External1:
                         if (base.DataDictionary.Contains("External Array Trigger Delay"))
                         {
-                            val = (double)base.DataDictionary.SafeGet<ITimeParameterArray>(
+                            val = base.DataDictionary.SafeGet<ITimeParameterArray>(
                                 "External Array Trigger Delay")[0].Value;
                         }
                         break;
                     case TriggerSource.External2:
                         if (base.DataDictionary.Contains("External Array Trigger Delay"))
                         {
-                            val = (double)base.DataDictionary.SafeGet<ITimeParameterArray>(
+                            val = base.DataDictionary.SafeGet<ITimeParameterArray>(
                                 "External Array Trigger Delay")[1].Value;
                         }
                         break;
                     case TriggerSource.External3:
                         if (base.DataDictionary.Contains("External Array Trigger Delay"))
                         {
-                            val = (double)base.DataDictionary.SafeGet<ITimeParameterArray>(
+                            val = base.DataDictionary.SafeGet<ITimeParameterArray>(
                                 "External Array Trigger Delay")[2].Value;
                         }
                         break;
                     case TriggerSource.External4:
                         if (base.DataDictionary.Contains("External Array Trigger Delay"))
                         {
-                            val = (double)base.DataDictionary.SafeGet<ITimeParameterArray>(
+                            val = base.DataDictionary.SafeGet<ITimeParameterArray>(
                                 "External Array Trigger Delay")[3].Value;
                         }
                         break;
                     case TriggerSource.RFBurst:
                         if (base.DataDictionary.Contains("RFBurst Trigger Delay"))
                         {
-                            val = (double)base.DataDictionary.SafeGet<ITimeParameter>("RFBurst Trigger Delay").Value;
+                            val = base.DataDictionary.SafeGet<ITimeParameter>("RFBurst Trigger Delay").Value;
                         }
                         break;
                     case TriggerSource.PeriodicTimer:
                         if (base.DataDictionary.Contains("Periodic Timer Trigger Delay"))
                         {
-                            val = (double)base.DataDictionary.SafeGet<ITimeParameter>("Periodic Timer Trigger Delay").Value;
+                            val = base.DataDictionary.SafeGet<ITimeParameter>("Periodic Timer Trigger Delay").Value;
                         }
                         break;
                     default:
@@ -1990,53 +1981,53 @@ namespace Agilent.SA.WLAN
                     case TriggerSource.Video:
                         if (base.DataDictionary.Contains("Video Trigger Delay State"))
                         {
-                            val = (bool)base.DataDictionary.SafeGet<IBooleanParameter>("Video Trigger Delay State").Value;
+                            val = base.DataDictionary.SafeGet<IBooleanParameter>("Video Trigger Delay State").Value;
                         }
                         break;
                     case TriggerSource.Line:
                         if (base.DataDictionary.Contains("Line Trigger Delay State"))
                         {
-                            val = (bool)base.DataDictionary.SafeGet<IBooleanParameter>("Line Trigger Delay State").Value;
+                            val = base.DataDictionary.SafeGet<IBooleanParameter>("Line Trigger Delay State").Value;
                         }
                         break;
                     case TriggerSource.External1:
                         if (base.DataDictionary.Contains("External Array Trigger Delay State"))
                         {
-                            val = (bool)base.DataDictionary.SafeGet<IBooleanParameterArray>(
+                            val = base.DataDictionary.SafeGet<IBooleanParameterArray>(
                                 "External Array Trigger Delay State")[0].Value;
                         }
                         break;
                     case TriggerSource.External2:
                         if (base.DataDictionary.Contains("External Array Trigger Delay State"))
                         {
-                            val = (bool)base.DataDictionary.SafeGet<IBooleanParameterArray>(
+                            val = base.DataDictionary.SafeGet<IBooleanParameterArray>(
                                 "External Array Trigger Delay State")[1].Value;
                         }
                         break;
                     case TriggerSource.External3:
                         if (base.DataDictionary.Contains("External Array Trigger Delay State"))
                         {
-                            val = (bool)base.DataDictionary.SafeGet<IBooleanParameterArray>(
+                            val = base.DataDictionary.SafeGet<IBooleanParameterArray>(
                                 "External Array Trigger Delay State")[2].Value;
                         }
                         break;
                     case TriggerSource.External4:
                         if (base.DataDictionary.Contains("External Array Trigger Delay State"))
                         {
-                            val = (bool)base.DataDictionary.SafeGet<IBooleanParameterArray>(
+                            val = base.DataDictionary.SafeGet<IBooleanParameterArray>(
                                 "External Array Trigger Delay State")[3].Value;
                         }
                         break;
                     case TriggerSource.RFBurst:
                         if (base.DataDictionary.Contains("RFBurst Trigger Delay State"))
                         {
-                            val = (bool)base.DataDictionary.SafeGet<IBooleanParameter>("RFBurst Trigger Delay State").Value;
+                            val = base.DataDictionary.SafeGet<IBooleanParameter>("RFBurst Trigger Delay State").Value;
                         }
                         break;
                     case TriggerSource.PeriodicTimer:
                         if (base.DataDictionary.Contains("Periodic Timer Trigger Delay State"))
                         {
-                            val = (bool)base.DataDictionary.SafeGet<IBooleanParameter>(
+                            val = base.DataDictionary.SafeGet<IBooleanParameter>(
                                 "Periodic Timer Trigger Delay State").Value;
                         }
                         break;
