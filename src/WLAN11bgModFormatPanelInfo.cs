@@ -158,18 +158,17 @@ namespace Agilent.SA.WLAN
         {
             // A key left out of this list would not take part in the exclusive selection and would
             // not show the bound value.
-            OneOfNInfoList tempInfo = new OneOfNInfoList(m_AUTOButton, m_DSSS1MButton, m_DSSS2MButton, m_CCK5_5MButton, m_CCK11MButton, 
+            OneOfNInfoList parameterData = new OneOfNInfoList(m_AUTOButton, m_DSSS1MButton, m_DSSS2MButton, m_CCK5_5MButton, m_CCK11MButton, 
                                                          m_PBCC5_5MButton, m_PBCC11MButton, m_PBCC22MButton, m_PBCC33MButton);
             // SafeGet looks the parameter up by name. The key "ModFormatBG" must match the name
             // used by WLAN11bgSetupPanelInfo so that both panels show the same setting.
-            tempInfo.BindParameter = _dataDictionary.SafeGet<IEnumParameter>("ModFormatBG");
+            parameterData.BindParameter = _dataDictionary.SafeGet<IEnumParameter>("ModFormatBG");
             // Adding the group to OneOfNInfoListCollection registers it with the panel framework.
-            OneOfNInfoListCollection.Add(tempInfo);
+            OneOfNInfoListCollection.Add(parameterData);
         }
 
         /// <summary>
-        /// Read-only accessors for the keys. Each property returns the field shown in its getter,
-        /// whatever the property name says.
+        /// Read-only accessors for the keys.
         /// </summary>
         public IOneOfNSelectionSoftKeyInfo AUTOButton
         {
@@ -179,7 +178,7 @@ namespace Agilent.SA.WLAN
             }
         }
 
-        public IOneOfNSelectionSoftKeyInfo BPSKButton
+        public IOneOfNSelectionSoftKeyInfo DSSS1MButton
         {
             get
             {
@@ -187,21 +186,21 @@ namespace Agilent.SA.WLAN
             }
         }
 
-        public IOneOfNSelectionSoftKeyInfo QPSKButton
+        public IOneOfNSelectionSoftKeyInfo DSSS2MButton
         {
             get
             {
                 return m_DSSS2MButton;
             }
         }
-        public IOneOfNSelectionSoftKeyInfo QAM16Button
+        public IOneOfNSelectionSoftKeyInfo CCK5_5MButton
         {
             get
             {
                 return m_CCK5_5MButton;
             }
         }
-        public IOneOfNSelectionSoftKeyInfo QAM64Button
+        public IOneOfNSelectionSoftKeyInfo CCK11MButton
         {
             get
             {

@@ -83,9 +83,9 @@ namespace Agilent.SA.WLAN
             // Registers a second export panel for the same application name as AddSaveRecallStuff
             // does.
             ISaveRecallUI export = (ISaveRecallUI)InstrumentServiceProvider.GetService<ISaveRecallService>();//Singleton 서비스가 필요한 곳이라면 어떤 곳이라도 GetService해서 인스턴스 공유
-            SoftPanel m_user2ExportPanel = new SoappExportPanel(DataDictionary, Application);
+            SoftPanel exportPanel = new SoappExportPanel(DataDictionary, Application);
 
-            export.Register(SaveRecallPanelType.Export, _application.Name, m_user2ExportPanel);  //Save/Recall 패널에 등록..
+            export.Register(SaveRecallPanelType.Export, _application.Name, exportPanel);  //Save/Recall 패널에 등록..
         }
 
 

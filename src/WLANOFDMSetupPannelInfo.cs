@@ -94,32 +94,33 @@ namespace Agilent.SA.WLAN
         private void InitializePanel()
         {
             // The flags are passed to ModFormatPanelInfo and GuardIntervalPanelInfo as constructor
-            // args. n40 and n1x are turned on only for the HE-family standards.
-            bool evm = true;
-            bool n20 = false;
-            bool n40 = false;
-            bool n1x = false;
+            // args. The 1/16 and Auto guard interval keys are turned on only for the HE-family
+            // standards.
+            bool modFormatHTSEnable = true;
+            bool guardIntervalHTSEnable = false;
+            bool guardInterval1_16Enable = false;
+            bool guardIntervalAutoEnable = false;
             bool enableLtfSize = false;
-            bool useDynamicInformation = true;
-            bool gulUsesStandardName;
+            bool qam1024Enable = true;
+            bool qam256Enable;
             
-            // Legacy OFDM standards turn off evm, standard naming and n20.
+            // Legacy OFDM standards turn off the From SIG Syms keys and 256QAM.
             if (m_radio == WLANRadioStandard.MODE_80211ag ||
                 m_radio == WLANRadioStandard.MODE_DSSS_OFDM ||
                 m_radio == WLANRadioStandard.MODE_80211p5 ||
                 m_radio == WLANRadioStandard.MODE_80211jp10)
             {
                 // Chained assignment sets all three variables to the same value.
-                evm = 
-                    gulUsesStandardName =
-                    n20 = false;
+                modFormatHTSEnable = 
+                    qam256Enable =
+                    guardIntervalHTSEnable = false;
             }
             else if (m_radio == WLANRadioStandard.Std80211nDup20 ||
                         m_radio == WLANRadioStandard.Std80211nDup40 )
             {
-                // 802.11n keeps evm and n20 but does not use the standard name.
-                gulUsesStandardName = false;
-                evm = n20 = true;
+                // 802.11n keeps the From SIG Syms keys but not 256QAM.
+                qam256Enable = false;
+                modFormatHTSEnable = guardIntervalHTSEnable = true;
             }
             else if (m_radio == WLANRadioStandard.Std80211ax20M ||
                       m_radio == WLANRadioStandard.Std80211ax40M ||
@@ -128,32 +129,32 @@ namespace Agilent.SA.WLAN
                       m_radio == WLANRadioStandard.Std80211ax160M)
             {
                 // HE-family standards enable every option and also get the HE-LTF Size key.
-                evm = 
-                    gulUsesStandardName =
-                    n20 =
-                    n40 =
-                    n1x = true;
+                modFormatHTSEnable = 
+                    qam256Enable =
+                    guardIntervalHTSEnable =
+                    guardInterval1_16Enable =
+                    guardIntervalAutoEnable = true;
                 enableLtfSize = true;
             }
             else if (m_radio == WLANRadioStandard.WLAN80211af6M ||
                       m_radio == WLANRadioStandard.WLAN80211af7M ||
                       m_radio == WLANRadioStandard.WLAN80211af8M)
             {
-                evm = 
-                    gulUsesStandardName =
-                    n20 = true;
-                // The 802.11af standards turn off dynamic information for the mod format panel.
-                useDynamicInformation = false;
+                modFormatHTSEnable = 
+                    qam256Enable =
+                    guardIntervalHTSEnable = true;
+                // The 802.11af standards turn off 1024QAM in the mod format panel.
+                qam1024Enable = false;
             }
             else
             {
                 // Any other standard, 802.11ac or 802.11ah, uses the same flags as the 802.11af
-                // standards but keeps dynamic information.
-                evm = 
-                    gulUsesStandardName =
-                    n20 = true;
+                // standards but keeps 1024QAM.
+                modFormatHTSEnable = 
+                    qam256Enable =
+                    guardIntervalHTSEnable = true;
             }
-            // On Factory-family instruments, the 802.11ac, af and ah standards turn off dynamic information when
+            // On Factory-family instruments, the 802.11ac, af and ah standards turn off 1024QAM when
             // neither the 80 MHz nor the 160 MHz bandwidth license is installed.
             if (m_suffix.StartsWith("AC") || m_suffix.StartsWith("AF")
                 || m_suffix.StartsWith("AH"))
@@ -162,7 +163,7 @@ namespace Agilent.SA.WLAN
                 if (isFactory && !WLANMeasUtilities.CheckWLANLicense(WLANType.Bandwidth80M)
                     && !WLANMeasUtilities.CheckWLANLicense(WLANType.Bandwidth160M))
                 {
-                    useDynamicInformation = false; 
+                    qam1024Enable = false; 
                 }
             }
             //Create and Bind Mod Format Button
@@ -172,10 +173,10 @@ namespace Agilent.SA.WLAN
             m_ModFormatButton.LabelText1 = "Mod Format";
             m_ModFormatButton.Name = "Mod Format";
             m_ModFormatButton.Readback1 = " ";
-            // Arg order must match what ModFormatPanelInfo expects: help id, evm, standard-name
-            // flag, the enum parameter, then the dynamic flag.
+            // Arg order must match what ModFormatPanelInfo expects: help id, From SIG Syms flag,
+            // 256QAM flag, the enum parameter, then the 1024QAM flag.
             m_ModFormatButton.BranchContext = new SoftPanelActivationInfo(typeof(ModFormatPanelInfo), new object[] 
-                { m_helpId[1],evm,gulUsesStandardName,_dataDictionary.SafeGet<IEnumParameter>("ModFormat" + m_suffix),useDynamicInformation});
+                { m_helpId[1],modFormatHTSEnable,qam256Enable,_dataDictionary.SafeGet<IEnumParameter>("ModFormat" + m_suffix),qam1024Enable});
 
             //Create and Bind SubCarrier Spacing Button
             m_SubCarrierSpacingButton = SoftKeyInfoFactory.CreateInstance(m_SubCarrierSpacingButton);
@@ -205,11 +206,11 @@ namespace Agilent.SA.WLAN
             m_GuardIntervalButton.LabelText1 = "Guard Interval";
             m_GuardIntervalButton.Name = "Guard Interval";
             m_GuardIntervalButton.Readback1 = " ";
-            // Args: the help ids pair, n20, the guard interval enum, the "other" guard interval
-            // value, n40, n1x.
+            // Args: the help ids pair, the From SIG Syms flag, the guard interval enum, the "other"
+            // guard interval value, the 1/16 flag, the Auto flag.
             m_GuardIntervalButton.BranchContext = new SoftPanelActivationInfo(typeof(GuardIntervalPanelInfo),
-                new object[] { new int[] { m_helpId[3], m_helpId[4] }, n20, _dataDictionary.SafeGet<IEnumParameter>("GuardInterval" + m_suffix), 
-                _dataDictionary.SafeGet<IDoubleParameter>("OtherGuardInterval" + m_suffix), n40, n1x });
+                new object[] { new int[] { m_helpId[3], m_helpId[4] }, guardIntervalHTSEnable, _dataDictionary.SafeGet<IEnumParameter>("GuardInterval" + m_suffix), 
+                _dataDictionary.SafeGet<IDoubleParameter>("OtherGuardInterval" + m_suffix), guardInterval1_16Enable, guardIntervalAutoEnable });
 
             // With HE the guard interval key gets a two-line label.
             if(m_EnableHE)
