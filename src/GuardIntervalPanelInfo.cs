@@ -26,7 +26,7 @@ namespace Agilent.SA.WLAN
 		IEnumParameter m_KeySelected;
 		int[] m_helpId;
 		bool m_HTSButtonEnable;
-        bool m_R1B16BButtonEnable;
+        bool m_R1B16ButtonEnable;
         bool m_AutoButtonEnable;
 
         IDoubleParameter m_otherInterval;
@@ -60,7 +60,7 @@ namespace Agilent.SA.WLAN
 				m_HTSButtonEnable = (bool) ConstructorArgs[1];
 				m_KeySelected = ConstructorArgs [2] as IEnumParameter;
 				m_otherInterval = ConstructorArgs [3] as IDoubleParameter;
-                m_R1B16BButtonEnable = (bool)ConstructorArgs[4];
+                m_R1B16ButtonEnable = (bool)ConstructorArgs[4];
                 // The Auto flag is optional so callers that pass only five args keep working; it
                 // defaults to false.
                 m_AutoButtonEnable = ConstructorArgs.Length > 5 && (bool)ConstructorArgs[5];
@@ -70,12 +70,12 @@ namespace Agilent.SA.WLAN
 		private void InitializePanel()
 		{
 
-			m_GuardInterval1_4Button = (IOneOfNSelectionSoftKeyInfo) SoftKeyInfoFactory.CreateInstance(m_GuardInterval1_4Button);
-			m_GuardInterval1_8Button = (IOneOfNSelectionSoftKeyInfo) SoftKeyInfoFactory.CreateInstance(m_GuardInterval1_8Button);
-			m_GuardIntervalHTSButton = (IOneOfNSelectionSoftKeyInfo) SoftKeyInfoFactory.CreateInstance(m_GuardIntervalHTSButton);
-			m_OtherGuardIntervalButton = (IActiveOneOfNSelectionSoftKeyInfo) SoftKeyInfoFactory.CreateInstance(m_OtherGuardIntervalButton);
-            m_GuardInterval1_16Button = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_GuardInterval1_16Button);
-            m_GuardInterval_AutoButton = (IOneOfNSelectionSoftKeyInfo)SoftKeyInfoFactory.CreateInstance(m_GuardInterval_AutoButton);
+			m_GuardInterval1_4Button = SoftKeyInfoFactory.CreateInstance(m_GuardInterval1_4Button);
+			m_GuardInterval1_8Button = SoftKeyInfoFactory.CreateInstance(m_GuardInterval1_8Button);
+			m_GuardIntervalHTSButton = SoftKeyInfoFactory.CreateInstance(m_GuardIntervalHTSButton);
+			m_OtherGuardIntervalButton = SoftKeyInfoFactory.CreateInstance(m_OtherGuardIntervalButton);
+            m_GuardInterval1_16Button = SoftKeyInfoFactory.CreateInstance(m_GuardInterval1_16Button);
+            m_GuardInterval_AutoButton = SoftKeyInfoFactory.CreateInstance(m_GuardInterval_AutoButton);
 
             // Setup Guard 1/4 Button
             m_GuardInterval1_4Button.BranchContext = SoftPanelInfo.ReturnToPrevious;
@@ -130,7 +130,7 @@ namespace Agilent.SA.WLAN
             m_GuardInterval_AutoButton.Click += new EventHandler(OnAutoClick);
 
             //SETUP THE OTHER GUARD INTERVAL BUTTON
-            m_OtherGuardIntervalButton = (IActiveOneOfNSelectionSoftKeyInfo) SoftKeyInfoFactory.CreateInstance(m_OtherGuardIntervalButton);
+            m_OtherGuardIntervalButton = SoftKeyInfoFactory.CreateInstance(m_OtherGuardIntervalButton);
 			m_OtherGuardIntervalButton.ButtonStyle = ActiveOneOfNSelectionStyle.Normal;
             m_OtherGuardIntervalButton.HelpContext = m_helpId[1];
             m_OtherGuardIntervalButton.LabelText1 = "Other";
@@ -146,7 +146,7 @@ namespace Agilent.SA.WLAN
             }
             this.Add(m_GuardInterval1_4Button);
             this.Add(m_GuardInterval1_8Button);
-            if(m_R1B16BButtonEnable == true)
+            if(m_R1B16ButtonEnable == true)
             {
                 this.Add(m_GuardInterval1_16Button);
             }

@@ -51,7 +51,7 @@ namespace Agilent.SA.WLAN
         /// </summary>
         protected virtual void CreateKeys(object[] args)
         {
-			_auto = (IOneOfNSelectionSoftKeyInfo) SoftKeyInfoFactory.CreateInstance(_auto);
+			_auto = SoftKeyInfoFactory.CreateInstance(_auto);
 			_auto.LabelText1 = "Auto";
 			_auto.Position = 0;
 			_auto.HelpContext = 46363;
@@ -62,7 +62,7 @@ namespace Agilent.SA.WLAN
             Add(_auto);
 
 
-            _Size1x = (IOneOfNSelectionSoftKeyInfo) SoftKeyInfoFactory.CreateInstance(_Size1x);
+            _Size1x = SoftKeyInfoFactory.CreateInstance(_Size1x);
 			_Size1x.LabelText1 = "1x";
             _Size1x.Position = 1;
 			_Size1x.HelpContext = 46363;
@@ -74,7 +74,7 @@ namespace Agilent.SA.WLAN
             Add(_Size1x);
     
 
-			_Size2x = (IOneOfNSelectionSoftKeyInfo) SoftKeyInfoFactory.CreateInstance(_Size2x);
+			_Size2x = SoftKeyInfoFactory.CreateInstance(_Size2x);
 			_Size2x.LabelText1 = "2x";
             _Size2x.Position = 2;
 			_Size2x.HelpContext = 46363;
@@ -86,7 +86,7 @@ namespace Agilent.SA.WLAN
             Add(_Size2x);
       
 
-			_Size4x = (IOneOfNSelectionSoftKeyInfo) SoftKeyInfoFactory.CreateInstance(_Size4x);
+			_Size4x = SoftKeyInfoFactory.CreateInstance(_Size4x);
 			_Size4x.LabelText1 = "4x";
             _Size4x.Position = 3;
 			_Size4x.HelpContext = 46363;
@@ -98,7 +98,7 @@ namespace Agilent.SA.WLAN
             Add(_Size4x);
    
 
-			_SizeFromSig = (IOneOfNSelectionSoftKeyInfo) SoftKeyInfoFactory.CreateInstance(_SizeFromSig);
+			_SizeFromSig = SoftKeyInfoFactory.CreateInstance(_SizeFromSig);
 			_SizeFromSig.LabelText1 = "From SIG Syms";
             _SizeFromSig.Position = 4;
 			_SizeFromSig.HelpContext = 46363;

@@ -39,14 +39,14 @@ namespace Agilent.SA.WLAN
 			// 1024QAM enable. With fewer than five entries, or none at all, nothing is read, so
 			// the help id stays 0, the parameter stays null and all optional keys stay hidden. A
 			// wrongly typed entry throws an invalid cast exception here.
-			if (ConstructorArgs != null && (ConstructorArgs as object[]).Length >= 5) {
-				m_helpId = (int)(ConstructorArgs as object[])[0];
-				m_HTSButtonEnable = (bool)(ConstructorArgs as object[])[1];
-				m_256QAMButtonEnable = (bool)(ConstructorArgs as object[])[2];
+			if (ConstructorArgs != null && ConstructorArgs.Length >= 5) {
+				m_helpId = (int)ConstructorArgs[0];
+				m_HTSButtonEnable = (bool)ConstructorArgs[1];
+				m_256QAMButtonEnable = (bool)ConstructorArgs[2];
 				// The parameter is read with "as", so an entry of the wrong type leaves it null
 				// instead of throwing, unlike the casts around it.
-				m_modFormat = (ConstructorArgs as object[])[3] as IEnumParameter;
-				m_1024QAMButtonEnable = (bool)(ConstructorArgs as object[])[4];
+				m_modFormat = ConstructorArgs[3] as IEnumParameter;
+				m_1024QAMButtonEnable = (bool)ConstructorArgs[4];
 			}
 		}
 		

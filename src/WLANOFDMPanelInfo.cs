@@ -54,7 +54,7 @@ namespace Agilent.SA.WLAN
             // each key starts a block of five right after the previous one, ending at 0xb1f2 for
             // 160 MHz.
             this.m_80211ac20MButton.HelpContext = 0xb1da;
-            this.m_80211ac20MButton.KeyState = 0;
+            this.m_80211ac20MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211ac20MButton.LabelText1 = "802.11ac";
             this.m_80211ac20MButton.LabelText2 = "20 MHz";
             this.m_80211ac20MButton.Name = "m_80211ac20MButton";
@@ -66,7 +66,7 @@ namespace Agilent.SA.WLAN
             this.m_80211ac20MButton.BranchContext = new SoftPanelActivationInfo(typeof(WLANOFDMSetupPannelInfo), new object[] { new int[] { 0xb1da, 0xb1db, 0xb1dc, 0xb1dd, 0xb1de }, WLANRadioStandard.WLAN80211ac20M, false });
             this.m_80211ac40MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211ac40MButton);
             this.m_80211ac40MButton.HelpContext = 0xb1df;
-            this.m_80211ac40MButton.KeyState = 0;
+            this.m_80211ac40MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211ac40MButton.LabelText1 = "802.11ac";
             this.m_80211ac40MButton.LabelText2 = "40 MHz";
             this.m_80211ac40MButton.Name = "m_80211ac40MButton";
@@ -75,7 +75,7 @@ namespace Agilent.SA.WLAN
             this.m_80211ac40MButton.BranchContext = new SoftPanelActivationInfo(typeof(WLANOFDMSetupPannelInfo), new object[] { new int[] { 0xb1df, 0xb1e0, 0xb1e1, 0xb1e2, 0xb1e3 }, WLANRadioStandard.WLAN80211ac40M, false });
             this.m_80211ac80MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211ac80MButton);
             this.m_80211ac80MButton.HelpContext = 0xb1e4;
-            this.m_80211ac80MButton.KeyState = 0;
+            this.m_80211ac80MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211ac80MButton.LabelText1 = "802.11ac";
             this.m_80211ac80MButton.LabelText2 = "80 MHz";
             this.m_80211ac80MButton.Name = "m_80211ac80MButton";
@@ -84,7 +84,7 @@ namespace Agilent.SA.WLAN
             this.m_80211ac80MButton.BranchContext = new SoftPanelActivationInfo(typeof(WLANOFDMSetupPannelInfo), new object[] { new int[] { 0xb1e4, 0xb1e5, 0xb1e6, 0xb1e7, 0xb1e8 }, WLANRadioStandard.WLAN80211ac80M, false });
             this.m_80211acTwo80MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211acTwo80MButton);
             this.m_80211acTwo80MButton.HelpContext = 0xb1e9;
-            this.m_80211acTwo80MButton.KeyState = 0;
+            this.m_80211acTwo80MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211acTwo80MButton.LabelText1 = "802.11ac";
             this.m_80211acTwo80MButton.LabelText2 = "80+80 MHz";
             this.m_80211acTwo80MButton.Name = "m_80211acTwo80MButton";
@@ -102,7 +102,7 @@ namespace Agilent.SA.WLAN
             }
             this.m_80211ac160MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211ac160MButton);
             this.m_80211ac160MButton.HelpContext = 0xb1ee;
-            this.m_80211ac160MButton.KeyState = 0;
+            this.m_80211ac160MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211ac160MButton.LabelText1 = "802.11ac";
             this.m_80211ac160MButton.LabelText2 = "160 MHz";
             this.m_80211ac160MButton.Name = "m_80211ac160MButton";
@@ -152,7 +152,7 @@ namespace Agilent.SA.WLAN
         {
             this.m_80211af6MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211af6MButton);
             this.m_80211af6MButton.HelpContext = 0xb22e;
-            this.m_80211af6MButton.KeyState = 0;
+            this.m_80211af6MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211af6MButton.LabelText1 = "802.11af";
             this.m_80211af6MButton.SupplementalText = "(6 MHz)";
             this.m_80211af6MButton.Name = "m_80211af6MButton";
@@ -165,7 +165,7 @@ namespace Agilent.SA.WLAN
             this.m_80211af6MButton.BranchContext = new SoftPanelActivationInfo(typeof(WLANOFDMSetupPannelInfo), new object[] { new int[] { 0xb22e, 0xb22f, 0xb230, 0xb231, 0xb232 }, WLANRadioStandard.WLAN80211af6M, false });
             this.m_80211af7MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211af7MButton);
             this.m_80211af7MButton.HelpContext = 0xb233;
-            this.m_80211af7MButton.KeyState = 0;
+            this.m_80211af7MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211af7MButton.LabelText1 = "802.11af";
             this.m_80211af7MButton.SupplementalText = "(7 MHz)";
             this.m_80211af7MButton.Name = "m_80211af7MButton";
@@ -174,7 +174,7 @@ namespace Agilent.SA.WLAN
             this.m_80211af7MButton.BranchContext = new SoftPanelActivationInfo(typeof(WLANOFDMSetupPannelInfo), new object[] { new int[] { 0xb233, 0xb234, 0xb235, 0xb236, 0xb237 }, WLANRadioStandard.WLAN80211af7M, false });
             this.m_80211af8MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211af8MButton);
             this.m_80211af8MButton.HelpContext = 0xb238;
-            this.m_80211af8MButton.KeyState = 0;
+            this.m_80211af8MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211af8MButton.LabelText1 = "802.11af";
             this.m_80211af8MButton.SupplementalText = "(8 MHz)";
             this.m_80211af8MButton.Name = "m_80211af8MButton";
@@ -223,7 +223,7 @@ namespace Agilent.SA.WLAN
         {
             this.m_80211ah1MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211ah1MButton);
             this.m_80211ah1MButton.HelpContext = 0xb214;
-            this.m_80211ah1MButton.KeyState = 0;
+            this.m_80211ah1MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211ah1MButton.LabelText1 = "802.11ah";
             this.m_80211ah1MButton.LabelText2 = "1 MHz";
             this.m_80211ah1MButton.Name = "m_80211ah1MButton";
@@ -234,7 +234,7 @@ namespace Agilent.SA.WLAN
             this.m_80211ah1MButton.BranchContext = new SoftPanelActivationInfo(typeof(WLANOFDMSetupPannelInfo), new object[] { new int[] { 0xb214, 0xb215, 0xb216, 0xb217, 0xb218 }, WLANRadioStandard.WLAN80211ah1M, false });
             this.m_80211ah2MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211ah2MButton);
             this.m_80211ah2MButton.HelpContext = 0xb219;
-            this.m_80211ah2MButton.KeyState = 0;
+            this.m_80211ah2MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211ah2MButton.LabelText1 = "802.11ah";
             this.m_80211ah2MButton.LabelText2 = "2 MHz";
             this.m_80211ah2MButton.Name = "m_80211ah2MButton";
@@ -243,7 +243,7 @@ namespace Agilent.SA.WLAN
             this.m_80211ah2MButton.BranchContext = new SoftPanelActivationInfo(typeof(WLANOFDMSetupPannelInfo), new object[] { new int[] { 0xb219, 0xb21a, 0xb21b, 0xb21c, 0xb21d }, WLANRadioStandard.WLAN80211ah2M, false });
             this.m_80211ah4MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211ah4MButton);
             this.m_80211ah4MButton.HelpContext = 0xb21e;
-            this.m_80211ah4MButton.KeyState = 0;
+            this.m_80211ah4MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211ah4MButton.LabelText1 = "802.11ah";
             this.m_80211ah4MButton.LabelText2 = "4 MHz";
             this.m_80211ah4MButton.Name = "m_80211ah4MButton";
@@ -252,7 +252,7 @@ namespace Agilent.SA.WLAN
             this.m_80211ah4MButton.BranchContext = new SoftPanelActivationInfo(typeof(WLANOFDMSetupPannelInfo), new object[] { new int[] { 0xb21e, 0xb21f, 0xb220, 0xb221, 0xb222 }, WLANRadioStandard.WLAN80211ah4M, false });
             this.m_80211ah8MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211ah8MButton);
             this.m_80211ah8MButton.HelpContext = 0xb223;
-            this.m_80211ah8MButton.KeyState = 0;
+            this.m_80211ah8MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211ah8MButton.LabelText1 = "802.11ah";
             this.m_80211ah8MButton.LabelText2 = "8 MHz";
             this.m_80211ah8MButton.Name = "m_80211ah8MButton";
@@ -261,7 +261,7 @@ namespace Agilent.SA.WLAN
             this.m_80211ah8MButton.BranchContext = new SoftPanelActivationInfo(typeof(WLANOFDMSetupPannelInfo), new object[] { new int[] { 0xb223, 0xb224, 0xb225, 0xb226, 0xb227 }, WLANRadioStandard.WLAN80211ah8M, false });
             this.m_80211ah16MButton = SoftKeyInfoFactory.CreateInstance(this.m_80211ah16MButton);
             this.m_80211ah16MButton.HelpContext = 0xb228;
-            this.m_80211ah16MButton.KeyState = 0;
+            this.m_80211ah16MButton.KeyState = SoftKeyStates.Normal;
             this.m_80211ah16MButton.LabelText1 = "802.11ah";
             this.m_80211ah16MButton.LabelText2 = "16 MHz";
             this.m_80211ah16MButton.Name = "m_80211ah16MButton";
